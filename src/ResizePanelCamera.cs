@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ResizePanelCamera : MonoBehaviour {
+	// Use this for initialization
+	void Awake () {
+        // Ratio of the screen aspect to 4:3; 16:9 gives 1.333.
+        float scale = ((float)Screen.width		/ (float)Screen.height)	/ (4.0f/3.0f);
+        
+
+        Rect preview = GetComponent<Camera>().rect;
+
+		// The left edge shrinks on wider screens and the width always fills to the right edge.
+		preview.x = preview.x * (1/scale);
+        preview.width = 1 - preview.x;
+
+        GetComponent<Camera>().rect = preview;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
