@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using MelriLio_Enums;
+using static MelriLio_Enums;
 
 public class AchievementsPanel : BasePanel {
     public ScrollList m_achievementList;

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using static MelriLio_Enums;
 
 /// <summary>
 /// Static per-level and lifetime statistics. Per-level counters reset on each StartLevel or
@@ -153,6 +154,10 @@ public static class GameStatistics
             m_levelReached++;
             TempMapController.newLevel = true;
             PlayerPrefs.SetInt("LevelReached", m_levelReached);
+
+            ScoreContainer playerScores = SocialManager.Instance.GetPlayer().scores;
+            playerScores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, m_levelReached, playerScores.IsHighScore(ScoreContainer.SCORE_TYPE.LEVEL, m_levelReached));
+            playerScores.SubmitScore(ScoreContainer.SCORE_TYPE.LEVEL);
         }
 
         if (m_turnCount == 0)

@@ -94,9 +94,9 @@ public class LivesManager : MonoBehaviour
 		
 		if (HasLives())
         {		
-            // This increments the stored count and queues a regen timer while it stays under
+            // This decrements the stored count and queues a regen timer while it stays under
             // MAX_LIVES.
-            m_lives++;
+            m_lives--;
 			
 			if(m_lives < MAX_LIVES) 
 				AddLivesTimer();

@@ -40,6 +40,21 @@ public class LivesStore : BasePanel {
 		}
 	}
 	
+	void OnEnable()
+	{
+		Prime31.ChartboostAndroid.rewardedVideoFinishedEvent += RewardedVideoFinished;
+	}
+
+	void OnDisable()
+	{
+		Prime31.ChartboostAndroid.rewardedVideoFinishedEvent -= RewardedVideoFinished;
+	}
+
+	void RewardedVideoFinished(bool videoShown)
+	{
+		UIManager.Instance.UnlockInput();
+	}
+
 	public void WatchVideo()
 	{
 		UIManager.Instance.LockInput();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using MelriLio_Enums;
+using static MelriLio_Enums;
 
 using UnityEngine.UI;
 

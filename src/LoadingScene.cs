@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using MelriLio_Enums;
+using static MelriLio_Enums;
 using System;
 
 public class LoadingScene : MonoBehaviour

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using MelriLio_Enums;
+using static MelriLio_Enums;
 using System.Collections.Generic;
 
 public class MapButton : MonoBehaviour

@@ -21,6 +21,6 @@ public class NativeLeaderboard_Button : MonoBehaviour
 
 	public void Pressed()
 	{
-
+		Social.ShowLeaderboardUI();
 	}
 }

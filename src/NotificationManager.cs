@@ -71,6 +71,19 @@ public class NotificationManager : MonoBehaviour
 
 	void Handler_DayChanged(DateTime today, int daysPassed)
 	{
+		ComeBackNotification reward = null;
+		foreach(ComeBackNotification entry in m_comeBackNotifications)
+		{
+			if(entry.m_numberOfDays <= daysPassed && (reward == null || entry.m_numberOfDays > reward.m_numberOfDays))
+			{
+				reward = entry;
+			}
+		}
+
+		if(reward != null)
+		{
+			m_coinsToCollect += reward.m_coinsGranted;
+		}
 	}
 
 	public void CollectCoins()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using MelriLio_Enums;
+using static MelriLio_Enums;
 
 /// <summary>
 /// Applies the effect of a completed purchase; unlisted IDs do nothing.

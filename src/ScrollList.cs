@@ -282,7 +282,7 @@ public class ScrollList : MonoBehaviour {
 	}
 
 	public int IndexOf(GameObject item) {
-		return -1;
+		return m_listItems.IndexOf(item.GetComponent<RectTransform>());
 	}
 	public GameObject GetItem(int index) {
 		// Throws on an index outside the list.

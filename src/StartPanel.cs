@@ -55,8 +55,9 @@ public class StartPanel : BasePanel
 	/// </summary>
 	public void ClosePanel()
 	{
-		if(LivesManager.Instance.HasLives())
+		if(LivesManager.Instance.UseLives())
 		{
+			GameStatistics.StartLevel();
 			m_characterInput.enabled = true;
 
 			Dismiss();

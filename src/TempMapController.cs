@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-using MelriLio_Enums;
+using static MelriLio_Enums;
 
 using P31;
 

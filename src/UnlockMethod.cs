@@ -1,0 +1,9 @@
+/// <summary>
+/// How a locked character is unlocked.
+/// </summary>
+public enum UnlockMethod
+{
+    Achievement,
+    Purchase,
+    AchievementOrPurchase
+}
