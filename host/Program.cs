@@ -53,7 +53,7 @@ static class Program
         { "click", 1 }, { "slide", 2 }, { "drag", 4 }, { "move", 3 }, { "wait", 1 }, { "frames", 1 }, { "scene", 1 }
     };
 
-    static void Run(string command, string[] args)
+    internal static void Run(string command, string[] args)
     {
         if (s_argumentCounts.TryGetValue(command, out int count) && args.Length < count)
         {

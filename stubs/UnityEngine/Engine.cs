@@ -577,6 +577,7 @@ namespace UnityEngine
             Screen.width = 1920;
             Screen.height = 1080;
             Social.ResetService();
+            Random.InitState(0);
             PlayerPrefs.Load(s_prefsPath);
         }
 

@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class LivesTests : TestWorld
+{
+    static LivesManager StartLives()
+    {
+        LivesManager lives = null;
+        EngineDriver.Build(() => lives = Make<LivesManager>("Lives", typeof(NotificationManager)));
+        EngineDriver.RunFrames(2);
+        return lives;
+    }
+
+    /// <summary>
+    /// Time away from the game: the stored regen date is moved into the past, then the game starts
+    /// again.
+    /// </summary>
+    static LivesManager ComeBackAfter(string dateKey)
+    {
+        PlayerPrefs.SetString(dateKey, DateTime.Now.AddMinutes(-1).ToString());
+        PlayerPrefs.Save();
+        Restart();
+        return StartLives();
+    }
+
+    [Fact]
+    public void SpentRegeneratedOneByOneAndRefilledAtFullTime()
+    {
+        PlayerPrefs.SetInt("Lives", 2);
+        LivesManager lives = StartLives();
+        Assert.True(lives.UseLives());
+        Assert.True(lives.UseLives());
+        Assert.Equal(0, lives.GetLives());
+        Assert.False(lives.HasLives());
+        Assert.False(lives.UseLives());
+        Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 2.9, 3.0);
+        EngineDriver.RunSeconds(1f);
+        Assert.Equal(0, lives.GetLives());
+
+        lives = ComeBackAfter("nextRegenDate");
+        Assert.Equal(1, lives.GetLives());
+        Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 0.1, 3.0);
+        EngineDriver.RunSeconds(1f);
+        Assert.Equal(1, lives.GetLives());
+
+        lives = ComeBackAfter("fullRegenDate");
+        Assert.Equal(lives.MAX_LIVES, lives.GetLives());
+        Assert.True(lives.IsFull());
+        lives.UseLives();
+        Assert.Equal(lives.MAX_LIVES - 1, lives.GetLives());
+        Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 2.9, 3.0);
+    }
+}
