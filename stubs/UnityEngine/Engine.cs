@@ -78,7 +78,14 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour && !behaviour.m_isAsset)
             {
                 Behaviours.Add(behaviour);
-                if (s_building == null && behaviour.gameObject.activeInHierarchy)
+                if (s_building != null)
+                {
+                    if (!s_building.Contains(behaviour.gameObject))
+                    {
+                        s_building.Add(behaviour.gameObject);
+                    }
+                }
+                else if (behaviour.gameObject.activeInHierarchy)
                 {
                     Wake(behaviour);
                 }
@@ -141,7 +148,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            if (go.m_isAsset || s_building != null)
+            if (go.m_isAsset || (s_building != null && s_building.Contains(go)))
             {
                 return;
             }
