@@ -108,7 +108,7 @@ namespace UnityEngine
 
         private static void Sleep(MonoBehaviour behaviour)
         {
-            StopCoroutines(behaviour, true);
+            StopCoroutines(behaviour);
             if (behaviour.m_onEnableCalled)
             {
                 behaviour.m_onEnableCalled = false;
@@ -333,7 +333,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, bool deactivated = false)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine coroutine in s_coroutines)
             {
