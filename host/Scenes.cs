@@ -83,6 +83,7 @@ static class Scenes
 
     static void BuildMap()
     {
+        Make<LevelManagement>("LevelManagement", null);
         Camera camera = Make<Camera>("MapCamera", null);
         camera.transform.position = new Vector3(0f, 0f, -10f);
 

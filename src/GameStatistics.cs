@@ -156,7 +156,7 @@ public static class GameStatistics
             PlayerPrefs.SetInt("LevelReached", m_levelReached);
 
             ScoreContainer playerScores = SocialManager.Instance.GetPlayer().scores;
-            playerScores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, m_levelReached, playerScores.IsHighScore(ScoreContainer.SCORE_TYPE.LEVEL, m_levelReached));
+            playerScores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, GetLevelReached(true), playerScores.IsHighScore(ScoreContainer.SCORE_TYPE.LEVEL, GetLevelReached(true)));
             playerScores.SubmitScore(ScoreContainer.SCORE_TYPE.LEVEL);
         }
 

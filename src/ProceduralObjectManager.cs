@@ -55,9 +55,9 @@ public class ProceduralObjectManager : MonoBehaviour
             m_objectBounds.Add(Vector2.zero);
             m_objectPool.Add(new List<ProceduralObject>());
             // Creates one instance per type up front so its bounds get measured, then deactivates
-            // it; that instance stays in m_activeObjects until it is removed or Reset clears the
-            // list.
+            // it and takes it out of m_activeObjects; the pool reuses it.
             GetObjectFromPool(i).deactivate();
+            m_activeObjects.RemoveAt(m_activeObjects.Count - 1);
         }
         
         if(m_hasPreStartLoop)

@@ -106,8 +106,9 @@ public class TempMapController : MonoBehaviour {
                 m_characterMover.ImmediateMoveToPoint(GameStatistics.GetLevelReached(true) - 2);
             }
 
-            // Waits for m_buttonPathing to be cleared elsewhere before starting the walk.
-            m_buttonPathing = true;
+            // Waits for the current level's button to clear m_buttonPathing once its path has
+            // filled; after the last level no button is current, so there is nothing to wait for.
+            m_buttonPathing = GameStatistics.GetLevelReached(false) <= m_mapButtons.Length;
             UpdateMapButtons();
             while (m_buttonPathing)
             {

@@ -139,9 +139,9 @@ public class JobTests : TestWorld
         Assert.Equal(new[] { "text Level: 4", "text BestTime: --:--:--", "text GoldTime: 00:33:00", "text SilverTime: 00:41:50", "text BronzeTime: 00:53:00" }, From(screen, "text Level:", 5));
         Assert.Contains("sprite Character: Hero Map at 7.50,1.00", screen);
 
-        float lowest = CameraX();
+        Assert.Equal(7.5f, CameraX());
         screen = Do("drag 1800 500 100 500", "show");
-        Assert.InRange(CameraX(), lowest + 15f, lowest + 16f);
+        Assert.InRange(CameraX(), 7.5f + 15f, 7.5f + 16f);
         Assert.Contains("button Level 1 (off screen)", screen);
         for (int i = 0; i < 6; i++)
         {
@@ -153,8 +153,7 @@ public class JobTests : TestWorld
         {
             screen = Do("drag 100 500 1800 500", "show");
         }
-        Assert.Equal(lowest, CameraX());
-        Assert.Equal(-2.5f + 5f * 16f / 9f, lowest, 3);
+        Assert.Equal(-2.5f + 5f * 16f / 9f, CameraX(), 3);
         Assert.Contains("button Level 1", screen);
     }
 
@@ -174,9 +173,9 @@ public class JobTests : TestWorld
     [Fact]
     public void Job04_PlayLevel()
     {
-        PlayerPrefs.SetInt("LevelReached", 11);
+        PlayerPrefs.SetInt("LevelReached", 12);
         Start();
-        Assert.Equal("scene Loading", Do("click Play", "show")[0]);
+        Assert.Equal("scene Loading", Do("click Level 11", "click Play", "show")[0]);
         string[] screen = Do("wait 3", "show");
         Assert.Equal("scene Game", screen[0]);
         Assert.Equal(new[] { "text Title: LEVEL 11", "text GoldTime: 00:37:00", "text SilverTime: 00:46:50", "text BronzeTime: 00:59:00", "button Play" }, From(screen, "text Title", 5));
@@ -302,6 +301,15 @@ public class JobTests : TestWorld
         Assert.Contains("text LevelProgress: 2/40", screen);
         Assert.Equal(new[] { "button Level 2", "text Number: 2" }, From(screen, "button Level 2", 2));
         Assert.Equal(new[] { "text Level: 2", "text BestTime: --:--:--" }, From(screen, "text Level:", 2));
+
+        // After the last level every button is completed, and the map takes input again.
+        Restart();
+        PlayerPrefs.SetInt("LevelReached", 40);
+        Start();
+        PlayLevel();
+        screen = Do("wait 75", "move Player 24 0", "wait 12", "click Next", "wait 6", "show");
+        Assert.Contains("text LevelProgress: 40/40", screen);
+        Assert.Equal("scene Game", Do("click Play", "wait 3", "show")[0]);
     }
 
     [Fact]
@@ -510,18 +518,24 @@ public class JobTests : TestWorld
     [Fact]
     public void Job16_Scores()
     {
+        PlayerPrefs.SetInt("LevelReached", 39);
+        PlayerPrefs.SetString("level", "39");
         Start();
         SocialUser friend = new SocialUser();
-        friend.scores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, 5, false);
+        friend.scores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, 45, false);
         string[] screen = Do("frames 2", "show");
-        Assert.Contains("text HighScore: LEVEL 1", screen);
-        Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 5", "text RowRank: 2", "text RowScore: 1" }, screen.Where(line => line.StartsWith("text Row")));
+        Assert.Contains("text HighScore: LEVEL 39", screen);
+        Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 45", "text RowRank: 2", "text RowScore: 39" }, screen.Where(line => line.StartsWith("text Row")));
 
-        PlayLevel();
-        screen = Do("move Player 24 0", "wait 12", "click Next", "wait 3", "show");
-        Assert.Contains("text HighScore: LEVEL 2", screen);
-        Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 5", "text RowRank: 2", "text RowScore: 2" }, screen.Where(line => line.StartsWith("text Row")));
-        Assert.Equal("2", PlayerPrefs.GetString("level"));
+        // Level 39 raises the score to 40; the last level keeps it at the level count.
+        for (int level = 39; level <= 40; level++)
+        {
+            PlayLevel();
+            screen = Do("wait 75", "move Player 24 0", "wait 12", "click Next", "wait 6", "show");
+            Assert.Contains("text HighScore: LEVEL 40", screen);
+            Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 45", "text RowRank: 2", "text RowScore: 40" }, screen.Where(line => line.StartsWith("text Row")));
+            Assert.Equal("40", PlayerPrefs.GetString("level"));
+        }
     }
 
     [Fact]
@@ -546,6 +560,7 @@ public class JobTests : TestWorld
             }
             foreach (GameObject clone in EngineDriver.SceneObjects.Where(go => go.name.EndsWith("(Clone)")))
             {
+                Assert.True(!clone.activeSelf || clone.transform.position.x > -12.5f, clone.name + " passed the path's end");
                 if (clone.activeSelf && !active.GetValueOrDefault(clone))
                 {
                     spawns.Add(new KeyValuePair<string, float>(clone.name, history.GetTotalDistance()));
