@@ -84,8 +84,9 @@ static class Scenes
     static void BuildMap()
     {
         Make<LevelManagement>("LevelManagement", null);
-        Camera camera = Make<Camera>("MapCamera", null);
+        Camera camera = Make<Camera>("MapCamera", null, typeof(Camera), typeof(ResizePanelCamera));
         camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.rect = new Rect(0.2f, 0f, 0.8f, 1f);
 
         MapScroller scroller = Make<MapScroller>("MapScroller", null);
         scroller.m_scrollType = MapScroller.ScrollType.Drag;
@@ -127,7 +128,7 @@ static class Scenes
             button.m_pathPiece = MakeImage("Path", button.transform, "path");
             button.m_pathPiece.rectTransform.sizeDelta = new Vector2(250f, 20f);
             button.m_pathPiece.fillAmount = 0f;
-            button.m_unlockParticles = Make<ParticleSystem>("Unlock", button.transform);
+            button.m_unlockParticles = Make<ParticleSystem>("Unlock", button.transform, typeof(ParticleSortAdjust));
             buttons[i] = button;
         }
 
@@ -234,6 +235,7 @@ static class Scenes
         map.m_rewardPanel = reward;
 
         AchievementToast toast = Toast(ui);
+        BasePanel loading = LoadingOverlay(ui);
 
         MakeButton("Characters", h, characters.Toggle);
         MakeButton("Options", h, options.Toggle);
@@ -246,13 +248,15 @@ static class Scenes
             Group("Menu", background, characters, options, achievements, livesStore, store, reward),
             Group("Info", null, info),
             Group("Toast", null, toast),
+            Group("Loading", null, loading),
         };
     }
 
     static void BuildGame()
     {
-        GameObject player = Make("Player", null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        GameObject player = Make("Player", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(PhysicsToggle_Trigger), typeof(RaycastCharacterController));
         player.tag = "Player";
+        player.transform.position = new Vector3(-4f, 2f, 0f);
         player.GetComponent<SpriteRenderer>().sprite = Art("player");
         TouchCharacterInput input = player.AddComponent<TouchCharacterInput>();
         input.enabled = false;
@@ -267,8 +271,13 @@ static class Scenes
         follow.minY = 0f;
         follow.maxY = 4f;
         Camera gameCamera = follow.GetComponent<Camera>();
-        Camera uiCamera = Make<Camera>("UICamera", null);
+        Camera uiCamera = Make<Camera>("UICamera", null, typeof(Camera), typeof(RescaleCamera));
         uiCamera.transform.position = new Vector3(0f, 0f, -10f);
+        CameraController backgroundCamera = Make<CameraController>("BackgroundCamera", null, typeof(Camera));
+        backgroundCamera.transform.position = new Vector3(0f, 0f, -20f);
+        backgroundCamera.m_target = player.transform;
+        backgroundCamera.m_upperLimit = 4f;
+        Make<SetUpPhysics>("Physics", null).character = player.GetComponent<RaycastCharacterController>();
 
         LevelManagement levels = Make<LevelManagement>("LevelManagement", null);
         levels.m_playerObject = player;
@@ -288,12 +297,18 @@ static class Scenes
         UI<CoinDisplay>("Coins", hud.transform);
         UI<LivesDisplay>("Lives", hud.transform);
         UI<LevelTimer>("Timer", hud.transform);
+        UI<SceneTimeDisplay>("SceneTime", hud.transform);
 
         LivesStore livesStore = LivesStorePanel(ui);
         OutOfLivesPanel outOfLives = Panel<OutOfLivesPanel>("OutOfLives", ui);
         outOfLives.m_nextLifeText = Label("NextLife", outOfLives.transform);
         MakeButton("More Lives", outOfLives.transform, livesStore.BringIn);
         MakeButton("Close", outOfLives.transform, outOfLives.Dismiss);
+        TalkText talk = UI<TalkText>("Talk", outOfLives.transform);
+        talk.m_parentPanel = outOfLives;
+        talk.m_textField = Label("Speech", talk.transform);
+        talk.m_letterSound = SFX.BUTTON_CLICK;
+        talk.m_initialText = "Out of lives! Wait for the next one or get more.";
 
         StartPanel start = Panel<StartPanel>("Start", ui);
         start.m_startActive = true;
@@ -309,6 +324,7 @@ static class Scenes
         MakeButton("Map", start.transform, levels.LoadMapScene);
 
         AchievementToast toast = Toast(ui);
+        BasePanel loading = LoadingOverlay(ui);
 
         Canvas results = UI<Canvas>("LevelComplete", ui);
         results.enabled = false;
@@ -345,12 +361,14 @@ static class Scenes
             Group("Start", null, start),
             Group("Lives", null, outOfLives, livesStore),
             Group("Toast", null, toast),
+            Group("Loading", null, loading),
         };
     }
 
     /// <summary>
     /// A level as its prefab: spawn, three stars, a coin, a trap volume whose events play a sound,
-    /// stop a saw, wave a flag and later destroy a crate, and the exit that completes the level.
+    /// stop a saw, wave a flag and later destroy a crate, the exit that completes the level, two
+    /// moving platforms and a block that turns dynamic when the player walks into it.
     /// </summary>
     static GameObject BuildLevel(int n)
     {
@@ -363,7 +381,10 @@ static class Scenes
         Pickup("Coin", level, 16f, 1, 25);
 
         SpriteRenderer crate = Place(Make<SpriteRenderer>("Crate", level), 21f, 1f, "crate");
-        Animation flag = Place(Make<SpriteRenderer>("Flag", level, typeof(Animation)), 22f, 0f, "flag").GetComponent<Animation>();
+        Animation flag = Place(Make<SpriteRenderer>("Flag", level, typeof(Animation), typeof(AnimSettings)), 22f, 0f, "flag").GetComponent<Animation>();
+        flag.states.Add(new AnimationState { name = "wave" });
+        flag.GetComponent<AnimSettings>().startOffset = 0.25f;
+        flag.GetComponent<AnimSettings>().playbackSpeed = 2f;
         LoadingIndicator saw = Place(Make<SpriteRenderer>("Saw", level, typeof(LoadingIndicator)), 23f, 2f, "saw").GetComponent<LoadingIndicator>();
 
         GameObject trap = Volume("Trap", level, 20f);
@@ -372,6 +393,12 @@ static class Scenes
         Event(trap, _Event._EventType.PlayAnimation, 0.5f).m_animationsToPlay = new[] { flag };
         Event(trap, _Event._EventType.DestroyObject, 1f).m_objectsToDestroy = new[] { crate.gameObject };
         trap.GetComponent<EventTriggerVolume>().m_eventsToTrigger = trap.GetComponents<_Event>();
+
+        Platform("Lift", level, PathController.PathBehaviour.PingPong, MovementPath.PathType.Linear, new Vector3(2f, 3f, 0f), new Vector3(6f, 3f, 0f));
+        Platform("Swing", level, PathController.PathBehaviour.Loop, MovementPath.PathType.Curve, new Vector3(8f, 3f, 0f), new Vector3(10f, 5f, 0f), new Vector3(12f, 3f, 0f));
+        Rigidbody2D block = Place(Make<SpriteRenderer>("Block", level, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PhysicsToggle)), 18f, 0f, "block").GetComponent<Rigidbody2D>();
+        block.isKinematic = true;
+        block.gravityScale = 0f;
 
         GameObject exit = Volume("Exit", level, 24f);
         exit.tag = "Exit";
@@ -385,10 +412,21 @@ static class Scenes
     /// </summary>
     static void BuildProcedural()
     {
-        ProceduralObject crate = EngineDriver.MakeAsset(() => Piece("Crate", Allow(SpawnAllowRules.RuleType.Distance_Rule, -1f, 1f)));
+        ProceduralObject crate = EngineDriver.MakeAsset(() =>
+        {
+            ProceduralObject piece = Piece("Crate", Allow(SpawnAllowRules.RuleType.Distance_Rule, -1f, 1f), typeof(Rigidbody2D), typeof(ResetObject));
+            piece.GetComponent<ResetObject>().resetRigidbody = true;
+            piece.m_resetObjects = new[] { piece.GetComponent<ResetObject>() };
+            return piece;
+        });
         ProceduralObject spikes = EngineDriver.MakeAsset(() => Piece("Spikes", Allow(SpawnAllowRules.RuleType.SpawnCount_Rule, 2f, 0.5f)));
         spikes.m_spawnPreventRules = new[] { new SpawnPreventRules { m_ruleType = SpawnPreventRules.RuleType.SpawnCount_Rule, m_objectType = spikes, m_minCount = 2 } };
-        ProceduralObject gem = EngineDriver.MakeAsset(() => Piece("Gem", Allow(SpawnAllowRules.RuleType.Distance_Rule, 30f, 0.25f)));
+        ProceduralObject gem = EngineDriver.MakeAsset(() =>
+        {
+            ProceduralObject piece = Piece("Gem", Allow(SpawnAllowRules.RuleType.Distance_Rule, 30f, 0.25f));
+            piece.m_collectibles = new[] { Place(Make<SpriteRenderer>("Shine", piece.transform, typeof(Collectible)), 0f, 0f, "shine").GetComponent<Collectible>() };
+            return piece;
+        });
         gem.m_spawnPreventRules = new[] { new SpawnPreventRules { m_ruleType = SpawnPreventRules.RuleType.Distance_Rule, m_objectType = gem, m_minDist = 20f } };
 
         Transform objects = Make("Objects", null).transform;
@@ -411,6 +449,7 @@ static class Scenes
 
         Transform ui = UI<Canvas>("UI", null).transform;
         UI<PT_DistanceDisplay>("Distance", ui).m_proceduralGenerator = spawnerObject.GetComponent<ProceduralObjectHistory>();
+        Make<PlayMusic>("Music", null).m_musicID = SFX.MUSICSTAGE2;
     }
 
     static PanelGroup Group(string id, PanelBackground background, params BasePanel[] panels)
@@ -450,6 +489,17 @@ static class Scenes
         store.m_loadingIcon = Spinner(store.transform);
         MakeButton("Close", store.transform, store.Dismiss);
         return store;
+    }
+
+    /// <summary>
+    /// The loading overlay: a panel with a spinner that LoadingScreen brings in and out.
+    /// </summary>
+    static BasePanel LoadingOverlay(Transform parent)
+    {
+        BasePanel panel = Panel<BasePanel>("LoadingPanel", parent);
+        Spinner(panel.transform).SetActive(true);
+        Make<LoadingScreen>("LoadingScreen", null).m_panel = panel;
+        return panel;
     }
 
     static AchievementToast Toast(Transform parent)
@@ -529,13 +579,24 @@ static class Scenes
         return e;
     }
 
-    static ProceduralObject Piece(string name, SpawnAllowRules rule)
+    static ProceduralObject Piece(string name, SpawnAllowRules rule, params System.Type[] components)
     {
-        ProceduralObject piece = Make<ProceduralObject>(name, null, typeof(SpriteRenderer));
+        ProceduralObject piece = Make<ProceduralObject>(name, null, [typeof(SpriteRenderer), .. components]);
         piece.GetComponent<SpriteRenderer>().sprite = Art(name.ToLower());
         piece.m_spawnAllowRules = new[] { rule };
         piece.minDistanceModifier = 1f;
         return piece;
+    }
+
+    static void Platform(string name, Transform level, PathController.PathBehaviour behaviour, MovementPath.PathType type, params Vector3[] points)
+    {
+        MovementPath path = Make<MovementPath>(name + " Path", level);
+        path.m_pathPoints = points;
+        path.m_pathType = type;
+        PathController platform = Place(Make<SpriteRenderer>(name, level, typeof(PathController)), points[0].x, points[0].y, "platform").GetComponent<PathController>();
+        platform.m_path = path;
+        platform.m_behaviour = behaviour;
+        platform.m_speed = 2f;
     }
 
     static SpawnAllowRules Allow(SpawnAllowRules.RuleType type, float min, float probability)

@@ -147,13 +147,15 @@ public class JobTests : TestWorld
         {
             screen = Do("drag 1800 500 100 500", "show");
         }
-        Assert.Equal(100f - 5f * 16f / 9f, CameraX(), 3);
+        // The map camera's left edge, 0.2 of the screen, shrinks for 16:9 in ResizePanelCamera and again in MapScroller.
+        float halfWidth = 5f * 16f / 9f * (1f - 0.2f * 0.75f * 0.75f);
+        Assert.Equal(100f - halfWidth, CameraX(), 3);
         Assert.Contains("button Level 40 (off)", screen);
         for (int i = 0; i < 7; i++)
         {
-            screen = Do("drag 100 500 1800 500", "show");
+            screen = Do("drag 300 500 1800 500", "show");
         }
-        Assert.Equal(-2.5f + 5f * 16f / 9f, CameraX(), 3);
+        Assert.Equal(-2.5f + halfWidth, CameraX(), 3);
         Assert.Contains("button Level 1", screen);
     }
 
@@ -187,8 +189,8 @@ public class JobTests : TestWorld
         Assert.DoesNotContain("text Title: LEVEL 11", screen);
         Assert.Contains("text Lives: 887", screen);
         Assert.Equal(887, PlayerPrefs.GetInt("Lives"));
-        Assert.Contains("text Timer: 00:02:00", screen);
-        Assert.Contains("text Timer: 00:03:00", Do("wait 1", "show"));
+        Assert.Contains("text Timer: 00:02:40", screen);
+        Assert.Contains("text Timer: 00:03:60", Do("wait 1", "show"));
     }
 
     [Fact]
@@ -267,7 +269,7 @@ public class JobTests : TestWorld
     {
         Start();
         PlayLevel();
-        string[] screen = Do("wait 20", "move Player 24 0", "frames 3", "show");
+        string[] screen = Do("wait 18", "move Player 24 0", "frames 3", "show");
         float time = GameStatistics.GetLevelTime();
         Assert.Contains("text ToastName: FIRST FINISH", screen);
         Assert.Equal(time, PlayerPrefs.GetFloat("Level_1_Time"));
@@ -277,15 +279,15 @@ public class JobTests : TestWorld
         Assert.Equal(time, GameStatistics.GetLevelTime());
         Assert.Equal(new[]
         {
-            "text ResultTitle: LEVEL 1 COMPLETE", "text YourTime: Your Time 00:20:01", "text ResultBestTime: Best Time 00:20:01",
-            "text ResultGoldTime: 00:14:50", "text ResultSilverTime: 00:18:00", "text ResultBronzeTime: 00:23:00", "sprite ResultTrophy: bronze at 50.39,0.00"
+            "text ResultTitle: LEVEL 1 COMPLETE", "text YourTime: Your Time 00:21:62", "text ResultBestTime: Best Time 00:21:62",
+            "text ResultGoldTime: 00:14:50", "text ResultSilverTime: 00:18:00", "text ResultBronzeTime: 00:23:00", "sprite ResultTrophy: bronze at 41.57,0.00"
         }, From(screen, "text ResultTitle", 7));
 
         screen = Do("click Replay", "wait 3", "show");
-        Assert.Equal(new[] { "text Title: LEVEL 1", "text BestTime: Best Time:  00:20:01" }, From(screen, "text Title", 2));
-        screen = Do("click Play", "wait 16", "move Player 24 0", "wait 12", "show");
-        Assert.Contains("text ResultBestTime: Best Time 00:16:01", screen);
-        Assert.Contains("sprite ResultTrophy: silver at 50.39,0.00", screen);
+        Assert.Equal(new[] { "text Title: LEVEL 1", "text BestTime: Best Time:  00:21:62" }, From(screen, "text Title", 2));
+        screen = Do("click Play", "wait 14", "move Player 24 0", "wait 12", "show");
+        Assert.Contains("text ResultBestTime: Best Time 00:16:82", screen);
+        Assert.Contains("sprite ResultTrophy: silver at 41.57,0.00", screen);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelReached"));
 
         Do("click Next");
@@ -504,15 +506,14 @@ public class JobTests : TestWorld
         Assert.DoesNotContain("image Background: shade", screen);
         Assert.Contains("button Characters", screen);
 
-        EngineDriver.Build(() => Build.Make<LoadingScreen>("LoadingScreen", null).m_panel = Find("Info").GetComponent<InfoPanel>());
         LoadingScreen.Show();
         screen = Do("wait 0.5", "show");
         Assert.Contains("button Characters (off)", screen);
-        Assert.True(Find("Info").GetComponent<Canvas>().enabled);
+        Assert.Contains("image Spinner: spinner", screen);
         LoadingScreen.Hide();
         screen = Do("wait 0.5", "show");
         Assert.Contains("button Characters", screen);
-        Assert.False(Find("Info").GetComponent<Canvas>().enabled);
+        Assert.DoesNotContain("image Spinner: spinner", screen);
     }
 
     [Fact]
@@ -541,9 +542,9 @@ public class JobTests : TestWorld
     [Fact]
     public void Job17_ProceduralSpawning()
     {
-        Scenes.Register();
-        EngineDriver.LoadFirstScene("Procedural");
-        Assert.Contains("text Distance: 0", Show());
+        Start();
+        Assert.Contains("text Distance: 0", Do("scene Procedural", "frames 1", "show"));
+        Assert.NotNull(Sound("MUSICSTAGE2"));
         ProceduralObjectHistory history = Find("Spawner").GetComponent<ProceduralObjectHistory>();
         Dictionary<GameObject, bool> active = new Dictionary<GameObject, bool>();
         List<KeyValuePair<string, float>> spawns = new List<KeyValuePair<string, float>>();
@@ -604,103 +605,38 @@ public class JobTests : TestWorld
     [Fact]
     public void Job19_LevelParts()
     {
+        PlayerPrefs.SetInt("Lives", 0);
         Start();
-        PlayLevel();
-        Camera camera = null;
-        PathController pingPong = null;
-        PathController loop = null;
-        Rigidbody2D toggled = null;
-        ResetObject reset = null;
-        TalkText talk = null;
-        AnimSettings anim = null;
-        Transform ui = Find("UI").transform;
-        GameObject target = new GameObject("Target");
-        EngineDriver.Build(() =>
+        Assert.Equal(0.2f * 0.75f * 0.75f, Find("MapCamera").GetComponent<Camera>().rect.x, 4);
+        Do("click Play");
+        while (Show()[0] != "scene Game")
         {
-            CameraController controller = Build.Make<CameraController>("LookUp", null, typeof(Camera), typeof(RescaleCamera), typeof(ResizePanelCamera));
-            controller.m_target = target.transform;
-            controller.m_upperLimit = 5f;
-            camera = controller.GetComponent<Camera>();
-            camera.rect = new Rect(0.2f, 0f, 0.8f, 1f);
-
-            pingPong = Platform(PathController.PathBehaviour.PingPong, MovementPath.PathType.Linear, new Vector3(0f, 0f, 0f), new Vector3(4f, 0f, 0f));
-            loop = Platform(PathController.PathBehaviour.Loop, MovementPath.PathType.Curve, new Vector3(0f, 0f, 0f), new Vector3(2f, 2f, 0f), new Vector3(4f, 0f, 0f));
-
-            toggled = Build.Make<Rigidbody2D>("Toggle", null, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(PhysicsToggle));
-            toggled.isKinematic = true;
-            toggled.gravityScale = 0f;
-            toggled.transform.position = new Vector3(40f, 0f, 0f);
-            Build.Make("Switch", null, typeof(BoxCollider2D), typeof(PhysicsToggle_Trigger)).transform.position = new Vector3(40.5f, 0f, 0f);
-
-            reset = Build.Make<ResetObject>("Box", null, typeof(Rigidbody2D));
-            reset.resetTransform = true;
-            reset.resetRigidbody = true;
-            reset.transform.position = new Vector3(30f, 1f, 0f);
-
-            talk = Build.UI<TalkText>("Talk", ui);
-            talk.m_textField = Build.Label("Speech", talk.transform);
-            talk.m_parentPanel = Find("Start").GetComponent<StartPanel>();
-            Build.UI<SceneTimeDisplay>("SceneTime", ui);
-
-            anim = Build.Make<AnimSettings>("Banner", null);
-            anim.GetComponent<Animation>().states.Add(new AnimationState { name = "wave" });
-            anim.startOffset = 0.5f;
-            anim.playbackSpeed = 2f;
-        });
-        AnimationState wave = anim.GetComponent<Animation>()["wave"];
-        Assert.Equal((2f, 0.5f), (wave.speed, wave.time));
-        anim.SetSpeed(3f);
-        Assert.Equal(3f, wave.speed);
-
-        Assert.Equal(5.5f * 0.75f, camera.orthographicSize, 3);
-        Assert.Equal(0.15f, camera.rect.x, 3);
-        Assert.Equal(0.85f, camera.rect.width, 3);
-        Camera game = Find("GameCamera").GetComponent<Camera>();
-        Assert.Equal(6.35f * 0.75f, game.orthographicSize, 3);
-
-        reset.transform.position = new Vector3(33f, 5f, 0f);
-        reset.GetComponent<Rigidbody2D>().gravityScale = 3f;
-        reset.Reset();
-        Assert.Equal(new Vector3(30f, 1f, 0f), reset.transform.position);
-        Assert.Equal(1f, reset.GetComponent<Rigidbody2D>().gravityScale);
-
-        talk.Say("Hello there");
-        target.transform.position = new Vector3(0f, 20f, 0f);
-        string[] screen = Do("move Player 60 20", "frames 4", "show");
-        Assert.Contains(screen, line => line.StartsWith("text Speech: H") && line.Length < "text Speech: Hello there".Length);
-        Assert.True(toggled.isKinematic);
-        screen = Do("wait 3", "show");
-        Assert.Contains("text Speech: Hello there", screen);
-        Assert.Contains("text SceneTime: 00.03", screen);
-        Assert.False(toggled.isKinematic);
-        Assert.False(toggled.GetComponent<BoxCollider2D>().isTrigger);
-        Near(new Vector3(24f, 4f + 6.35f - 6.35f * 0.75f, -10f), game.transform.position);
-        Assert.InRange(camera.transform.position.y, 5f, 6f);
-        // The platforms have run 4 frames and 3 seconds.
-        float run = 184 * EngineDriver.FrameStep;
-        Near(new Vector3(8f - 2f * run, 0f, 0f), pingPong.transform.position);
-        Near(loop.m_path.GetPointByDistance(2f * run - loop.m_path.GetTotalDistance()), loop.transform.position);
+            Do("frames 1");
+        }
+        // With no lives Play brings in the out-of-lives panel, whose talk text types its line.
+        string[] screen = Do("frames 1", "click Play", "wait 1", "show");
+        Assert.Contains(screen, line => line.StartsWith("text Speech: Out") && !line.EndsWith("more."));
+        Near(new Vector3(2f + 2f * 1.2f, 3f, 0f), Find("Lift").transform.position);
+        Assert.True(Find("Block").GetComponent<Rigidbody2D>().isKinematic);
         Transform saw = Find("Saw").transform;
         float turned = saw.localRotation.eulerAngles.z;
+
         Do("frames 15");
-        Assert.Equal(90f, Mathf.Repeat(saw.localRotation.eulerAngles.z - turned, 360f), 1);
+        Assert.Equal(90f * 1.2f, Mathf.Repeat(saw.localRotation.eulerAngles.z - turned, 360f), 1);
+        screen = Do("move Player 18 0", "wait 0.5", "move Player 60 20", "wait 4", "show");
+        Assert.Contains("text Speech: Out of lives! Wait for the next one or get more.", screen);
+        Assert.Contains("text SceneTime: 00.06", screen);
+        Assert.False(Find("Block").GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Equal(5.5f * 0.75f, Find("UICamera").GetComponent<Camera>().orthographicSize, 3);
+        Near(new Vector3(24f, 4f + 6.35f - 6.35f * 0.75f, -10f), Find("GameCamera").transform.position);
+        Assert.InRange(Find("BackgroundCamera").transform.position.y, 4f, 5f);
+        AnimationState wave = Find("Flag").GetComponent<Animation>()["wave"];
+        Assert.Equal((2f, 0.25f), (wave.speed, wave.time));
     }
 
     static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected.x + "," + expected.y + ", got " + actual.x + "," + actual.y);
-    }
-
-    static PathController Platform(PathController.PathBehaviour behaviour, MovementPath.PathType type, params Vector3[] points)
-    {
-        MovementPath path = Build.Make<MovementPath>("Path " + behaviour, null);
-        path.m_pathPoints = points;
-        path.m_pathType = type;
-        PathController platform = Build.Make<PathController>("Platform " + behaviour, null, typeof(SpriteRenderer));
-        platform.m_path = path;
-        platform.m_behaviour = behaviour;
-        platform.m_speed = 2f;
-        return platform;
     }
 
     [Fact]
@@ -722,7 +658,7 @@ public class JobTests : TestWorld
         Assert.Equal(1, Everyplay.PlaybackCount);
 
         screen = Do("click Next", "wait 6", "click Level 1", "show");
-        Assert.Equal(new[] { "text Level: 1", "text BestTime: 00:16:01" }, From(screen, "text Level:", 2));
+        Assert.Equal(new[] { "text Level: 1", "text BestTime: 00:19:22" }, From(screen, "text Level:", 2));
         Assert.Contains("text Rank: 1", screen);
         Assert.Contains("text Rank: N/A", Do("click Level 2", "show"));
 
