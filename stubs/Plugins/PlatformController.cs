@@ -5,7 +5,6 @@ using UnityEngine;
 public enum MovementStyle
 {
     PHYSICS_LIKE,
-    DIRECTIONAL,
 }
 
 public enum RC_Direction
@@ -26,7 +25,7 @@ public class RaycastCharacterController : MonoBehaviour
 
 public class RaycastCharacterController2D : MonoBehaviour
 {
-    public Vector2 Velocity { get; set; }
+    public Vector2 Velocity { get; }
 }
 
 // One of a character's ray colliders, pointing the way it casts.

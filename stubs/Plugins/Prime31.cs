@@ -6,17 +6,6 @@ namespace Prime31
 {
     public class P31Error
     {
-        public P31Error(string message)
-        {
-            this.message = message;
-        }
-
-        public string message { get; private set; }
-
-        public override string ToString()
-        {
-            return message;
-        }
     }
 
     public static class ChartboostAndroid

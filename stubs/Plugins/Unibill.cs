@@ -9,15 +9,13 @@ using System.IO;
 // The scripts name PurchasableItem without the namespace.
 public class PurchasableItem
 {
-    public PurchasableItem(string id, string name, string description, string localizedPriceString)
+    public PurchasableItem(string name, string description, string localizedPriceString)
     {
-        Id = id;
         this.name = name;
         this.description = description;
         this.localizedPriceString = localizedPriceString;
     }
 
-    public string Id { get; private set; }
     public string name { get; private set; }
     public string description { get; private set; }
     public string localizedPriceString { get; private set; }
@@ -90,11 +88,7 @@ namespace Unibill
                     }
 
                     string[] fields = trimmed.Split('|');
-                    if (fields.Length != 4)
-                    {
-                        throw new FormatException("Catalogue line needs id|name|description|price: " + line);
-                    }
-                    items.Add(new PurchasableItem(fields[0].Trim(), fields[1].Trim(), fields[2].Trim(), fields[3].Trim()));
+                    items.Add(new PurchasableItem(fields[1].Trim(), fields[2].Trim(), fields[3].Trim()));
                 }
             }
             else

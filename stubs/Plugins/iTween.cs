@@ -9,11 +9,6 @@ public class iTween
 
     public static float PathLength(Vector3[] path)
     {
-        if (path == null || path.Length < 2)
-        {
-            return 0.0f;
-        }
-
         Vector3[] controls = ControlPoints(path);
         int samples = path.Length * SamplesPerPoint;
         float length = 0.0f;
@@ -35,11 +30,6 @@ public class iTween
     // percent runs from 0 (first point) to 1 (last point), spread evenly over the segments.
     public static Vector3 PointOnPath(Vector3[] path, float percent)
     {
-        if (path.Length == 1)
-        {
-            return path[0];
-        }
-
         return Interpolate(ControlPoints(path), percent);
     }
 
@@ -59,15 +49,6 @@ public class iTween
 
     private static Vector3 Interpolate(Vector3[] controls, float t)
     {
-        if (t < 0.0f)
-        {
-            t = 0.0f;
-        }
-        else if (t > 1.0f)
-        {
-            t = 1.0f;
-        }
-
         int sections = controls.Length - 3;
         int section = (int)System.Math.Floor(t * sections);
         if (section > sections - 1)

@@ -17,11 +17,6 @@ namespace UnityEngine
         public int height;
     }
 
-    public class Material : Object
-    {
-        public Color color = Color.white;
-    }
-
     public class RuntimeAnimatorController : Object
     {
     }
@@ -35,7 +30,6 @@ namespace UnityEngine
     {
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public Material material;
 
         public Bounds bounds
         {
@@ -56,8 +50,6 @@ namespace UnityEngine
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public new Renderer renderer
         {
             get { return GetComponent<ParticleSystemRenderer>(); }
@@ -70,23 +62,12 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
-
-        public void Clear()
-        {
         }
     }
 
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
         WorldSpace
     }
 
@@ -94,7 +75,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode;
         public Camera worldCamera;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Component
@@ -102,31 +82,12 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        public float depth;
-        public Color backgroundColor;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera camera in FindObjectsOfType<Camera>())
-                {
-                    if (camera.enabled && camera.CompareTag("MainCamera"))
-                    {
-                        return camera;
-                    }
-                }
-                return null;
-            }
-        }
 
         public float aspect
         {
@@ -157,12 +118,6 @@ namespace UnityEngine
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             return new Vector3(local.x / (2f * orthographicSize * aspect) + 0.5f, local.y / (2f * orthographicSize) + 0.5f, local.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 viewport = WorldToViewportPoint(position);
-            return new Vector3((viewport.x * rect.width + rect.x) * Screen.width, (viewport.y * rect.height + rect.y) * Screen.height, viewport.z);
-        }
     }
 
     public class AudioSource : Behaviour
@@ -171,39 +126,27 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public bool ignoreListenerPause;
         public float maxDistance = 500f;
         public AudioRolloffMode rolloffMode;
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = clip != null;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void Pause()
         {
-            isPlaying = false;
         }
     }
 
     public enum AudioRolloffMode
     {
         Logarithmic,
-        Linear,
-        Custom
-    }
-
-    public class AudioListener : Behaviour
-    {
+        Linear
     }
 
     public sealed class AnimationState
@@ -216,7 +159,6 @@ namespace UnityEngine
 
     public class Animation : Behaviour, IEnumerable
     {
-        public bool playAutomatically = true;
         public List<AnimationState> states = new List<AnimationState>();
         public string playing;
 
@@ -236,22 +178,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play(string animation)
-        {
-            playing = animation;
-            return true;
-        }
-
-        public bool IsPlaying(string animation)
-        {
-            return playing == animation;
-        }
-
-        public void Stop()
-        {
-            playing = null;
-        }
-
         public IEnumerator GetEnumerator()
         {
             return states.GetEnumerator();
@@ -261,7 +187,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
         private readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
 
         public void SetBool(string name, bool value)
@@ -269,30 +194,6 @@ namespace UnityEngine
             m_parameters[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return m_parameters.TryGetValue(name, out object value) && (bool)value;
-        }
-
-        public void SetTrigger(string name)
-        {
-            m_parameters[name] = true;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            m_parameters[name] = value;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            m_parameters[name] = value;
-        }
-
-        public void Play(string state)
-        {
-            m_parameters["state"] = state;
-        }
     }
 
     public static class Gizmos
@@ -306,7 +207,6 @@ namespace UnityEngine
 
     public class Collider : Behaviour
     {
-        public bool isTrigger;
     }
 
     public abstract class Collider2D : Behaviour
@@ -334,15 +234,11 @@ namespace UnityEngine
 
     public enum RigidbodyInterpolation2D
     {
-        None,
-        Interpolate,
-        Extrapolate
+        None
     }
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public float angularVelocity;
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
@@ -353,10 +249,6 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force)
         {
-            if (!isKinematic)
-            {
-                velocity += force / mass * EngineDriver.FrameStep;
-            }
         }
     }
 }

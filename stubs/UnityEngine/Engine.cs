@@ -325,14 +325,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutine(Coroutine coroutine)
-        {
-            if (coroutine != null)
-            {
-                coroutine.m_done = true;
-            }
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine coroutine in s_coroutines)
@@ -393,10 +385,6 @@ namespace UnityEngine
             {
                 return child.m_done;
             }
-            if (waiting is AsyncOperation operation)
-            {
-                return operation.isDone;
-            }
             return true;
         }
 
@@ -417,11 +405,11 @@ namespace UnityEngine
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
-        private static void SendAll(string message, bool startedOnly)
+        private static void SendAll(string message)
         {
             foreach (MonoBehaviour behaviour in Behaviours.ToList())
             {
-                if (behaviour.isActiveAndEnabled && behaviour.m_awoken && (!startedOnly || behaviour.m_started))
+                if (behaviour.isActiveAndEnabled && behaviour.m_awoken && behaviour.m_started)
                 {
                     Send(behaviour, message);
                 }
@@ -446,9 +434,8 @@ namespace UnityEngine
                 PendingAsync.Tick();
             }
             StepPhysics();
-            SendAll("Update", true);
+            SendAll("Update");
             ResumeCoroutines(false);
-            SendAll("LateUpdate", true);
             ResumeCoroutines(true);
             EndFrame();
             InFrame = false;
@@ -568,7 +555,6 @@ namespace UnityEngine
 
         public static string PrefsPath
         {
-            get { return s_prefsPath; }
             set
             {
                 s_prefsPath = value;
@@ -640,12 +626,6 @@ namespace UnityEngine
             Input.SetPointer(screenPosition, held);
         }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         public static List<GameObject> SceneObjects
         {
             get { return Engine.SceneObjects.Where(go => !go.m_destroyed).ToList(); }
@@ -709,11 +689,6 @@ namespace UnityEngine
             get { return m_done ? 1f : m_progress; }
         }
 
-        public bool isDone
-        {
-            get { return m_done; }
-        }
-
         internal void Tick()
         {
             m_progress = Mathf.Min(0.9f, m_progress + 0.05f);
@@ -724,18 +699,11 @@ namespace UnityEngine
                 Engine.RequestScene(m_scene);
             }
         }
-
-        internal static AsyncOperation Done()
-        {
-            return new AsyncOperation { m_done = true };
-        }
     }
 
     public enum NetworkReachability
     {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
+        NotReachable
     }
 
     public static class Application
@@ -768,14 +736,9 @@ namespace UnityEngine
             return asset;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
-            return AsyncOperation.Done();
+            return new AsyncOperation();
         }
     }
 
@@ -784,8 +747,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
@@ -796,14 +757,12 @@ namespace UnityEngine
             unscaledDeltaTime = EngineDriver.FrameStep;
             deltaTime = EngineDriver.FrameStep * timeScale;
             time += deltaTime;
-            unscaledTime += unscaledDeltaTime;
-            realtimeSinceStartup += unscaledDeltaTime;
             timeSinceLevelLoad += deltaTime;
         }
 
         internal static void ResetClock()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+            time = deltaTime = unscaledDeltaTime = timeSinceLevelLoad = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
@@ -868,11 +827,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         public static void IgnoreLayerCollision(int layer1, int layer2)
-        {
-            IgnoreLayerCollision(layer1, layer2, true);
-        }
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
         }
     }

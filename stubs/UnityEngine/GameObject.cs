@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -106,12 +105,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             Component component = Engine.Create(componentType, this);
@@ -145,11 +141,6 @@ namespace UnityEngine
             return GetComponents(typeof(T)).Cast<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>().FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -175,54 +166,14 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public Renderer renderer
         {
             get { return GetComponent<Renderer>(); }
         }
 
-        public Collider2D collider2D
-        {
-            get { return GetComponent<Collider2D>(); }
-        }
-
-        public Rigidbody2D rigidbody2D
-        {
-            get { return GetComponent<Rigidbody2D>(); }
-        }
-
-        public Animation animation
-        {
-            get { return GetComponent<Animation>(); }
-        }
-
-        public AudioSource audio
-        {
-            get { return GetComponent<AudioSource>(); }
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.SceneObjects.FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.SceneObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
     }
 
@@ -253,24 +204,9 @@ namespace UnityEngine
             set { m_gameObject.tag = value; }
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return m_gameObject.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_gameObject.GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -286,11 +222,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return m_gameObject.GetComponentInParent<T>();
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_gameObject.tag == tag;
         }
 
         public Renderer renderer
@@ -311,21 +242,6 @@ namespace UnityEngine
         public Animation animation
         {
             get { return GetComponent<Animation>(); }
-        }
-
-        public AudioSource audio
-        {
-            get { return GetComponent<AudioSource>(); }
-        }
-
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
-        }
-
-        public ParticleSystem particleSystem
-        {
-            get { return GetComponent<ParticleSystem>(); }
         }
     }
 
@@ -364,27 +280,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)method.Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutine(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -86,22 +86,9 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                Engine.DestroyNow(obj);
-            }
-        }
-
         public static void DestroyObject(Object obj)
         {
             Destroy(obj, 0f);
-        }
-
-        public static void DestroyObject(Object obj, float t)
-        {
-            Destroy(obj, t);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -122,17 +109,12 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            return Serializer.Instantiate(original, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Serializer.Instantiate(original, position, rotation);
+            return Serializer.Instantiate(original);
         }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Serializer.Instantiate(original, null, null);
+            return (T)Serializer.Instantiate(original);
         }
 
         public static Object[] FindObjectsOfType(Type type)
@@ -145,46 +127,16 @@ namespace UnityEngine
             }
             return (Object[])result;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return Engine.FindObjects(type).FirstOrDefault();
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 
@@ -206,13 +158,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 

@@ -83,21 +83,6 @@ namespace UnityEngine
             return result.ToString();
         }
 
-        public static bool HasKey(string key)
-        {
-            return s_values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            s_values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_values.Clear();
-        }
-
         public static int GetInt(string key)
         {
             return GetInt(key, 0);

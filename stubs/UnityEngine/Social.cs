@@ -8,25 +8,15 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
-        void Authenticate(Action<bool> callback);
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
         long value { get; }
-        string userID { get; }
         int rank { get; }
-        string formattedValue { get; }
     }
 }
 
@@ -47,22 +37,12 @@ namespace UnityEngine
             internal string m_userName = "";
 
             public bool authenticated { get { return m_authenticated; } }
-            public string userName { get { return m_userName; } }
-            public string id { get { return m_userName; } }
-
-            public void Authenticate(Action<bool> callback)
-            {
-                callback(m_authenticated);
-            }
         }
 
         private sealed class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string userID { get; set; }
             public int rank { get; set; }
-            public string formattedValue { get { return value.ToString(); } }
         }
 
         private static LocalUser s_user = new LocalUser();
@@ -97,9 +77,9 @@ namespace UnityEngine
                 {
                     s_boards[board] = scores = new Dictionary<string, long>();
                 }
-                if (!scores.TryGetValue(s_user.id, out long best) || score > best)
+                if (!scores.TryGetValue(s_user.m_userName, out long best) || score > best)
                 {
-                    scores[s_user.id] = score;
+                    scores[s_user.m_userName] = score;
                 }
             }
             callback(s_user.m_authenticated);
@@ -122,17 +102,13 @@ namespace UnityEngine
                 return;
             }
             callback(scores.OrderByDescending(s => s.Value)
-                .Select((s, i) => (IScore)new Score { leaderboardID = board, userID = s.Key, value = s.Value, rank = i + 1 })
+                .Select((s, i) => (IScore)new Score { value = s.Value, rank = i + 1 })
                 .ToArray());
         }
 
         public static void ShowLeaderboardUI()
         {
             s_leaderboardShown++;
-        }
-
-        public static void ShowAchievementsUI()
-        {
         }
     }
 }

@@ -85,51 +85,6 @@ namespace UnityEngine
             get { return ReferenceEquals(m_parent, null) ? this : m_parent.root; }
         }
 
-        public int childCount
-        {
-            get { return m_children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_children[index];
-        }
-
-        public Transform Find(string name)
-        {
-            foreach (Transform child in m_children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return ReferenceEquals(m_parent, null) ? 0 : m_parent.m_children.IndexOf(this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (!ReferenceEquals(m_parent, null))
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Add(this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (!ReferenceEquals(m_parent, null))
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Insert(0, this);
-            }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(m_children).GetEnumerator();
@@ -166,12 +121,6 @@ namespace UnityEngine
             set { m_localScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return ReferenceEquals(m_parent, null) ? localPosition : m_parent.TransformPoint(localPosition); }
@@ -184,30 +133,9 @@ namespace UnityEngine
             set { m_localRotation = ReferenceEquals(m_parent, null) ? value : Quaternion.Inverse(m_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return ReferenceEquals(m_parent, null) ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -222,11 +150,6 @@ namespace UnityEngine
             return new Vector3(Divide(local.x, scale.x), Divide(local.y, scale.y), Divide(local.z, scale.z));
         }
 
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
         public void Translate(float x, float y, float z)
         {
             Translate(new Vector3(x, y, z), Space.Self);
@@ -235,16 +158,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
-        }
-
-        public void Rotate(Vector3 eulerAngles)
-        {
-            m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
         }
     }
 
@@ -308,19 +221,16 @@ namespace UnityEngine
 
         public Vector2 anchorMin
         {
-            get { return m_anchorMin; }
             set { m_anchorMin = value; }
         }
 
         public Vector2 anchorMax
         {
-            get { return m_anchorMax; }
             set { m_anchorMax = value; }
         }
 
         public Vector2 pivot
         {
-            get { return m_pivot; }
             set { m_pivot = value; }
         }
 
@@ -339,27 +249,6 @@ namespace UnityEngine
                 float height = m_sizeDelta.y + parentRect.height * (m_anchorMax.y - m_anchorMin.y);
                 return new Rect(-m_pivot.x * width, -m_pivot.y * height, width, height);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            Rect parentRect = ParentRect;
-            Vector2 delta = m_sizeDelta;
-            if (axis == Axis.Horizontal)
-            {
-                delta.x = size - parentRect.width * (m_anchorMax.x - m_anchorMin.x);
-            }
-            else
-            {
-                delta.y = size - parentRect.height * (m_anchorMax.y - m_anchorMin.y);
-            }
-            sizeDelta = delta;
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
     }
 }

@@ -19,16 +19,6 @@ namespace UnityEngine.Events
             m_listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in m_listeners.ToArray())
@@ -45,16 +35,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             m_listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_listeners.Clear();
         }
 
         public void Invoke(T0 arg0)
@@ -86,21 +66,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         public Sprite sprite;
-        public Type type;
         public float fillAmount = 1f;
 
         public void SetNativeSize()
@@ -120,7 +90,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable
@@ -164,11 +133,9 @@ namespace UnityEngine.UI
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
-        public Vector2 normalizedPosition;
     }
 
     public class Mask : Behaviour
     {
-        public bool showMaskGraphic = true;
     }
 }
