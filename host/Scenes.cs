@@ -9,7 +9,7 @@ using static MelriLio_Enums;
 /// </summary>
 static class Scenes
 {
-    const float LevelSpacing = 2.5f;
+    const float LEVEL_SPACING = 2.5f;
 
     static readonly PRODUCT_ID[] s_livesProducts =
     {
@@ -91,13 +91,13 @@ static class Scenes
         MapScroller scroller = Make<MapScroller>("MapScroller", null);
         scroller.m_scrollType = MapScroller.ScrollType.Drag;
         scroller.m_mapCamera = camera;
-        scroller.m_lowerPosLimits = new Vector2(-LevelSpacing, 0f);
-        scroller.m_upperPosLimits = new Vector2(LevelManagement.LevelCount * LevelSpacing, 0f);
+        scroller.m_lowerPosLimits = new Vector2(-LEVEL_SPACING, 0f);
+        scroller.m_upperPosLimits = new Vector2(LevelManagement.LevelCount * LEVEL_SPACING, 0f);
 
         Vector3[] points = new Vector3[LevelManagement.LevelCount];
         for (int i = 0; i < points.Length; i++)
         {
-            points[i] = new Vector3(i * LevelSpacing, i % 2 == 0 ? -1f : 1f, 0f);
+            points[i] = new Vector3(i * LEVEL_SPACING, i % 2 == 0 ? -1f : 1f, 0f);
         }
         MovementPath path = Make<MovementPath>("Path", null);
         path.m_pathPoints = points;

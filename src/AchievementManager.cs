@@ -35,7 +35,7 @@ public class AchievementManager : MonoBehaviour
 
     public event Action<AchievementInfo> AchievementCompletedEvent;
 
-    const int LevelsPerZone = 10;
+    const int LEVELS_PER_ZONE = 10;
 
     void Awake()
     {
@@ -90,10 +90,10 @@ public class AchievementManager : MonoBehaviour
     {
         switch (id)
         {
-            case Achievement.COMPLETE_FIRST_ZONE: return Progress(id, LevelsCompletedInZone(0), LevelsPerZone);
-            case Achievement.COMPLETE_SECOND_ZONE: return Progress(id, LevelsCompletedInZone(1), LevelsPerZone);
-            case Achievement.COMPLETE_THIRD_ZONE: return Progress(id, LevelsCompletedInZone(2), LevelsPerZone);
-            case Achievement.COMPLETE_FOURTH_ZONE: return Progress(id, LevelsCompletedInZone(3), LevelsPerZone);
+            case Achievement.COMPLETE_FIRST_ZONE: return Progress(id, LevelsCompletedInZone(0), LEVELS_PER_ZONE);
+            case Achievement.COMPLETE_SECOND_ZONE: return Progress(id, LevelsCompletedInZone(1), LEVELS_PER_ZONE);
+            case Achievement.COMPLETE_THIRD_ZONE: return Progress(id, LevelsCompletedInZone(2), LEVELS_PER_ZONE);
+            case Achievement.COMPLETE_FOURTH_ZONE: return Progress(id, LevelsCompletedInZone(3), LEVELS_PER_ZONE);
 
             case Achievement.GET_A_BRONZE_TROPHY: return Progress(id, GameStatistics.GetBronzeTrophyCount(true), 1);
             case Achievement.GET_10_BRONZE_TROPHIES: return Progress(id, GameStatistics.GetBronzeTrophyCount(true), 10);
@@ -158,8 +158,8 @@ public class AchievementManager : MonoBehaviour
     /// </summary>
     int LevelsCompletedInZone(int zone)
     {
-        int completed = GameStatistics.GetLevelReached(false) - 1 - zone * LevelsPerZone;
-        return Mathf.Clamp(completed, 0, LevelsPerZone);
+        int completed = GameStatistics.GetLevelReached(false) - 1 - zone * LEVELS_PER_ZONE;
+        return Mathf.Clamp(completed, 0, LEVELS_PER_ZONE);
     }
 
     void ReportOnline(AchievementInfo achi)

@@ -12,8 +12,8 @@ public class AppManager : MonoBehaviour
 
     public static event Action<DateTime, int> DayHasChanged;
 
-    const string LastDayKey = "LastDayPlayed";
-    const string DayFormat = "yyyy-MM-dd";
+    const string LAST_DAY_KEY = "LastDayPlayed";
+    const string DAY_FORMAT = "yyyy-MM-dd";
 
     void Awake()
     {
@@ -31,13 +31,13 @@ public class AppManager : MonoBehaviour
     void Start()
     {
         DateTime today = GetSyncTime().Date;
-        string lastDayText = PlayerPrefs.GetString(LastDayKey, string.Empty);
+        string lastDayText = PlayerPrefs.GetString(LAST_DAY_KEY, string.Empty);
 
-        PlayerPrefs.SetString(LastDayKey, today.ToString(DayFormat, CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString(LAST_DAY_KEY, today.ToString(DAY_FORMAT, CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
 
         DateTime lastDay;
-        if (DateTime.TryParseExact(lastDayText, DayFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastDay) && lastDay < today)
+        if (DateTime.TryParseExact(lastDayText, DAY_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastDay) && lastDay < today)
         {
             int daysPassed = (today - lastDay).Days;
             Debugger.Print("Days since last play = " + daysPassed);

@@ -25,10 +25,6 @@ public class CharacterManager : MonoBehaviour
             Instance = this;
 
             m_currentCharacter = PlayerPrefs.GetInt("SelectedCharacter", 0);
-            if (m_currentCharacter < 0 || m_currentCharacter >= m_characters.Length)
-            {
-                m_currentCharacter = 0;
-            }
         }
     }
 

@@ -154,6 +154,7 @@ public class MelriLio_Enums {
         COMPLETE_5_SECONDS_FASTER_THAN_GOLD,
         JUMP_8000_TIMES,
         COLLECT_2000_STARS,
+        COUNT,
     }
 
 }

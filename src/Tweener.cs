@@ -16,19 +16,13 @@ public static class Tweener
     }
 
     /// <summary>
-    /// a and p are the amplitude and period of elastic eases; the linear and bounce eases do not
-    /// use them.
+    /// The linear and bounce eases do not use a and p.
     /// </summary>
     public static float Tween(Type type, float t, float b, float c, float d, float a, float p)
     {
         if (d <= 0f || t >= d)
         {
             return b + c;
-        }
-
-        if (t < 0f)
-        {
-            t = 0f;
         }
 
         switch (type)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -12,7 +11,7 @@ public class AchievementTests : TestWorld
         EngineDriver.Build(() =>
         {
             manager = Make<AchievementManager>("Achievements");
-            manager.m_achievements = Array.ConvertAll(Enum.GetValues<Achievement>(), id => new AchievementManager.AchievementInfo { ID = id, Name = id.ToString() });
+            manager.m_achievements = Data.Achievements();
         });
         manager.AchievementCompletedEvent += info => awarded.Add(info.ID);
         return manager;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 using static MelriLio_Enums;
@@ -9,7 +8,7 @@ public class GameStatisticsTests : TestWorld
     {
         EngineDriver.Build(() =>
         {
-            Make<AchievementManager>("Achievements").m_achievements = Array.ConvertAll(Enum.GetValues<Achievement>(), id => new AchievementManager.AchievementInfo { ID = id, Name = id.ToString() });
+            Make<AchievementManager>("Achievements").m_achievements = Data.Achievements();
             Make<ScoreManager>("Scores");
             Make<SocialManager>("Social");
         });

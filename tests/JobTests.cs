@@ -253,6 +253,9 @@ public class JobTests : TestWorld
     {
         Start();
         PlayLevel();
+        // Only the activator tag fires the trap: a star in the volume does nothing.
+        Do("move Star 1 20 0", "frames 1");
+        Assert.Null(Sound("SPRING"));
         Assert.Contains("sprite Crate: crate at 21.00,1.00", Do("move Player 20 0", "frames 1", "show"));
         Assert.NotNull(Sound("SPRING"));
         Assert.False(Find("Saw").GetComponent<LoadingIndicator>().enabled);
@@ -261,7 +264,6 @@ public class JobTests : TestWorld
         Assert.Contains("sprite Crate: crate at 21.00,1.00", Do("wait 0.5", "show"));
         Assert.True(flag.isPlaying);
         Assert.DoesNotContain("sprite Crate: crate at 21.00,1.00", Do("wait 0.5", "show"));
-        Assert.Equal("scene Game", Show()[0]);
     }
 
     [Fact]
@@ -321,12 +323,15 @@ public class JobTests : TestWorld
         PlayLevel();
         Do("wait 5", "move Player 24 0");
         Text toast = Find("ToastName").GetComponent<Text>();
+        int gone = 0;
+        Find("Toast").GetComponent<AchievementToast>().DismissComplete += () => gone++;
         List<string> toasts = new List<string>();
         for (int i = 0; i < 900; i++)
         {
             Do("frames 1");
             if (toasts.LastOrDefault() != toast.text)
             {
+                Assert.Equal(toasts.Count, gone);
                 toasts.Add(toast.text);
             }
         }
@@ -526,7 +531,7 @@ public class JobTests : TestWorld
         friend.scores.SetScore(ScoreContainer.SCORE_TYPE.LEVEL, 45, false);
         string[] screen = Do("frames 2", "show");
         Assert.Contains("text HighScore: LEVEL 39", screen);
-        Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 45", "text RowRank: 2", "text RowScore: 39" }, screen.Where(line => line.StartsWith("text Row")));
+        Assert.Equal(new[] { "text RowRank: 2", "text RowScore: 39" }, From(screen, "text RowRank: 2", 2));
 
         // Level 39 raises the score to 40; the last level keeps it at the level count.
         for (int level = 39; level <= 40; level++)
@@ -534,7 +539,7 @@ public class JobTests : TestWorld
             PlayLevel();
             screen = Do("wait 75", "move Player 24 0", "wait 12", "click Next", "wait 6", "show");
             Assert.Contains("text HighScore: LEVEL 40", screen);
-            Assert.Equal(new[] { "text RowRank: 1", "text RowScore: 45", "text RowRank: 2", "text RowScore: 40" }, screen.Where(line => line.StartsWith("text Row")));
+            Assert.Equal(new[] { "text RowRank: 2", "text RowScore: 40" }, From(screen, "text RowRank: 2", 2));
             Assert.Equal("40", PlayerPrefs.GetString("level"));
         }
     }

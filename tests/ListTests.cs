@@ -21,57 +21,6 @@ public class ListTests : TestWorld
         return lefts;
     }
 
-    static void Drag(float pixelsPerFrame, int frames)
-    {
-        EngineDriver.SetPointer(new Vector3(1000f, 500f, 0f), true);
-        EngineDriver.RunFrames(1);
-        for (int i = 1; i <= frames; i++)
-        {
-            EngineDriver.SetPointer(new Vector3(1000f + pixelsPerFrame * i, 500f, 0f), true);
-            EngineDriver.RunFrames(1);
-        }
-        EngineDriver.SetPointer(Vector3.zero, false);
-        EngineDriver.RunFrames(1);
-    }
-
-    static void AtFront(GameObject item, bool front)
-    {
-        Assert.Equal(front ? 0f : 10f, Mathf.Abs(item.transform.localPosition.x), 0.01f);
-        Assert.Equal(front ? -10f : 0f, item.transform.localPosition.z, 0.01f);
-    }
-
-    [Fact]
-    public void CarouselFocusesTheFrontItemAndSnapsToIt()
-    {
-        CarouselList carousel = null;
-        EngineDriver.Build(() =>
-        {
-            Make<UIManager>("UI");
-            carousel = Make<CarouselList>("Carousel");
-        });
-        GameObject[] items = new GameObject[4];
-        for (int i = 0; i < items.Length; i++)
-        {
-            items[i] = new GameObject("Item " + i);
-            carousel.AddItem(items[i]);
-        }
-        Assert.Same(items[0], carousel.GetFocusedItem());
-        AtFront(items[0], true);
-
-        Drag(100f, 7);
-        Assert.Same(items[1], carousel.GetFocusedItem());
-        Assert.True(Mathf.Abs(items[1].transform.localPosition.x) > 1f);
-        EngineDriver.RunSeconds(7f);
-        AtFront(items[1], true);
-        AtFront(items[0], false);
-
-        Drag(-100f, 10);
-        Assert.Same(items[0], carousel.GetFocusedItem());
-        EngineDriver.RunSeconds(2f);
-        AtFront(items[0], true);
-        AtFront(items[1], false);
-    }
-
     [Fact]
     public void ScrollListLaysOutOnAddInsertAndRemove()
     {

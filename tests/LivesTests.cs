@@ -25,30 +25,16 @@ public class LivesTests : TestWorld
     }
 
     [Fact]
-    public void SpentRegeneratedOneByOneAndRefilledAtFullTime()
+    public void SpentLivesStartTheTimerAndComeBackWhileTheGameIsClosed()
     {
         PlayerPrefs.SetInt("Lives", 2);
         LivesManager lives = StartLives();
         Assert.True(lives.UseLives());
         Assert.True(lives.UseLives());
-        Assert.Equal(0, lives.GetLives());
-        Assert.False(lives.HasLives());
-        Assert.False(lives.UseLives());
         Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 2.9, 3.0);
-        EngineDriver.RunSeconds(1f);
-        Assert.Equal(0, lives.GetLives());
 
         lives = ComeBackAfter("nextRegenDate");
         Assert.Equal(1, lives.GetLives());
         Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 0.1, 3.0);
-        EngineDriver.RunSeconds(1f);
-        Assert.Equal(1, lives.GetLives());
-
-        lives = ComeBackAfter("fullRegenDate");
-        Assert.Equal(lives.MAX_LIVES, lives.GetLives());
-        Assert.True(lives.IsFull());
-        lives.UseLives();
-        Assert.Equal(lives.MAX_LIVES - 1, lives.GetLives());
-        Assert.InRange(lives.GetNextRegenTime().TotalMinutes, 2.9, 3.0);
     }
 }

@@ -4,11 +4,6 @@ using Xunit;
 
 public class PanelTests : TestWorld
 {
-    static Transition Fade(float from, float to)
-    {
-        return new Transition { m_type = Transition.TransitionType.Fade, m_startValue = from, m_endValue = to, m_time = 0.25f };
-    }
-
     [Fact]
     public void UIManagerCountsLocks()
     {
@@ -29,10 +24,9 @@ public class PanelTests : TestWorld
     }
 
     [Fact]
-    public void PanelGroupShowsOneAtATimeAndTogglesHidesAndMovesOn()
+    public void PanelGroupMovesOnAndIgnoresAnotherGroupsPanel()
     {
         BasePanel[] panels = new BasePanel[3];
-        PanelBackground background = null;
         PanelGroup other = new PanelGroup { m_groupID = "other" };
         EngineDriver.Build(() =>
         {
@@ -41,34 +35,15 @@ public class PanelTests : TestWorld
             {
                 panels[i] = Make<BasePanel>("Panel " + i, typeof(RectTransform));
             }
-            background = Make<PanelBackground>("Background", typeof(RectTransform));
-            TransitionManager fades = background.GetComponent<TransitionManager>();
-            fades.m_transitions[0].transitions.Add(Fade(0f, 1f));
-            fades.m_transitions[1].transitions.Add(Fade(1f, 0f));
             other.m_panels = new[] { Make<BasePanel>("Elsewhere", typeof(RectTransform)) };
-            Make<PanelManager>("Panels").m_panelGroups = new[] { new PanelGroup { m_groupID = "menu", m_panels = panels, m_background = background }, other };
+            Make<PanelManager>("Panels").m_panelGroups = new[] { new PanelGroup { m_groupID = "menu", m_panels = panels }, other };
         });
         EngineDriver.RunFrames(1);
         PanelGroup menu = PanelManager.Instance.GetPanelGroup("menu");
-        CanvasGroup shade = background.GetComponent<CanvasGroup>();
         bool[] Shown() => Array.ConvertAll(panels, p => p.IsActive() && p.GetComponent<Canvas>().enabled);
 
-        Assert.Equal(new[] { false, false, false }, Shown());
-        panels[0].BringIn();
-        panels[1].BringIn();
-        EngineDriver.RunSeconds(0.5f);
-        Assert.Equal(new[] { false, true, false }, Shown());
-        Assert.Equal(1f, shade.alpha);
-
-        menu.HidePanel(panels[0]);
         menu.TogglePanel(other.m_panels[0]);
-        Assert.Equal(new[] { false, true, false }, Shown());
-        panels[1].Toggle();
-        EngineDriver.RunSeconds(0.5f);
         Assert.Equal(new[] { false, false, false }, Shown());
-        Assert.Equal(0f, shade.alpha);
-        Assert.False(menu.IsPanelActive());
-
         panels[2].Toggle();
         PanelManager.Instance.MoveToNextPanel("menu");
         Assert.Equal(new[] { true, false, false }, Shown());

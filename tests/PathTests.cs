@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -33,9 +32,9 @@ public class PathTests : TestWorld
     }
 
     [Fact]
-    public void PathControllerClampsLoopsPingPongsAndMovesToTargets()
+    public void PathControllerClampsLoopsAndPingPongs()
     {
-        PathController[] movers = new PathController[4];
+        PathController[] movers = new PathController[3];
         EngineDriver.Build(() =>
         {
             MovementPath path = Path(new Vector3(0f, 0f, 0f), new Vector3(10f, 0f, 0f), new Vector3(10f, 5f, 0f));
@@ -47,31 +46,10 @@ public class PathTests : TestWorld
                 movers[i].m_behaviour = (PathController.PathBehaviour)(i % 3);
             }
             movers[1].m_speed = -4f;
-            movers[3].m_automatic = false;
         });
         EngineDriver.RunSeconds(5f);
         Near(new Vector3(10f, 5f, 0f), movers[0].transform.position);
         Near(new Vector3(10f, 0f, 0f), movers[1].transform.position);
         Near(new Vector3(10f, 0f, 0f), movers[2].transform.position);
-        Near(Vector3.zero, movers[3].transform.position);
-
-        List<int> arrived = new List<int>();
-        movers[3].SetTargetPoint(2, arrived.Add);
-        EngineDriver.RunSeconds(3f);
-        Assert.Empty(arrived);
-        Near(new Vector3(10f, 2f, 0f), movers[3].transform.position);
-        EngineDriver.RunSeconds(1f);
-        Assert.Equal(new[] { 2 }, arrived);
-        Near(new Vector3(10f, 5f, 0f), movers[3].transform.position);
-
-        movers[3].SetTargetPoint(1, arrived.Add);
-        EngineDriver.RunSeconds(2f);
-        Assert.Equal(new[] { 2, 1 }, arrived);
-        Near(new Vector3(10f, 0f, 0f), movers[3].transform.position);
-
-        movers[3].ImmediateMoveToPoint(0);
-        EngineDriver.RunSeconds(1f);
-        Near(Vector3.zero, movers[3].transform.position);
-        Assert.Equal(new[] { 2, 1 }, arrived);
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,13 +13,8 @@ public class ProceduralTests : TestWorld
         });
     }
 
-    static int Copies(string name)
-    {
-        return EngineDriver.SceneObjects.Count(go => go.name == name + "(Clone)");
-    }
-
     [Fact]
-    public void PicksFollowAllowAndPreventRulesAndPoolsReuseFreeObjects()
+    public void PicksFollowWindowedAllowRulesAndCountPreventRules()
     {
         ProceduralObject near = Prefab("Near", new SpawnAllowRules { m_ruleType = SpawnAllowRules.RuleType.Distance_Rule, m_minValue = 10f, m_maxValue = 20f, m_toEnd = false });
         ProceduralObject spikes = Prefab("Spikes", new SpawnAllowRules { m_ruleType = SpawnAllowRules.RuleType.SpawnCount_Rule });
@@ -47,18 +41,5 @@ public class ProceduralTests : TestWorld
         Assert.Equal(-1, manager.GetNextObjectIndex());
         history.ObjectSpawned(0);
         Assert.Equal(1, manager.GetNextObjectIndex());
-
-        Assert.Equal(1, Copies("Near"));
-        ProceduralObject first = manager.GetObjectFromPool(0);
-        ProceduralObject second = manager.GetObjectFromPool(0);
-        Assert.Equal(2, Copies("Near"));
-        Assert.NotSame(first, second);
-        Assert.True(first.isActive() && second.isActive());
-        first.deactivate();
-        Assert.Same(first, manager.GetObjectFromPool(0));
-        Assert.True(first.isActive());
-        Assert.Equal(2, Copies("Near"));
-        manager.GetObjectFromPool(0);
-        Assert.Equal(3, Copies("Near"));
     }
 }

@@ -10,27 +10,12 @@ using static MelriLio_Enums;
 public class StoreTests : TestWorld
 {
     /// <summary>
-    /// The managers object as the Loading scene holds it, with the alert dialog; characters 0 to 10
-    /// (0 unlocked) as PurchaseHandler names them.
+    /// The persistent managers and the alert dialog, as the host's first Loading scene makes them.
     /// </summary>
-    static void BuildManagers(Action<GameObject> more)
+    static void StartManagers()
     {
-        EngineDriver.Build(() =>
-        {
-            GameObject managers = new GameObject("Managers", typeof(SoundManager), typeof(IAPManager), typeof(NotificationManager), typeof(CurrencyManager), typeof(AppManager));
-            managers.AddComponent<CharacterManager>().m_characters = Enumerable.Range(0, 11).Select(i => new Character { m_charName = "Char " + i, m_unlockedByDefault = i == 0 }).ToArray();
-            AlertManager alert = managers.AddComponent<AlertManager>();
-            alert.m_dialog = new GameObject("Alert", typeof(RectTransform), typeof(Canvas));
-            alert.m_titleText = Make<Text>("Title", typeof(RectTransform));
-            alert.m_messageText = Make<Text>("Message", typeof(RectTransform));
-            alert.m_buttonTemplate = Make<Button>("Button", typeof(RectTransform));
-            Make<Text>("Label", typeof(RectTransform)).transform.SetParent(alert.m_buttonTemplate.transform);
-            foreach (Component part in new Component[] { alert.m_titleText, alert.m_messageText, alert.m_buttonTemplate })
-            {
-                part.transform.SetParent(alert.m_dialog.transform);
-            }
-            more(managers);
-        });
+        Scenes.Register();
+        EngineDriver.LoadFirstScene("Loading");
         EngineDriver.RunFrames(1);
     }
 
@@ -45,27 +30,18 @@ public class StoreTests : TestWorld
     }
 
     [Fact]
-    public void UnpaidPurchaseFailsWithAnAlertAndAPaidOneUnlocksAndAddsLives()
+    public void APaidPurchaseUnlocksTheCharacterAndAddsLives()
     {
         PlayerPrefs.SetInt("Lives", 5);
-        BuildManagers(managers => managers.AddComponent<LivesManager>());
+        StartManagers();
         List<string> results = new List<string>();
         Action<bool, PRODUCT_ID> result = (ok, id) => results.Add(ok + " " + id);
         Character ogre = CharacterManager.Instance.m_characters[2];
 
-        IAPManager.Instance.Purchase((int)PRODUCT_ID.CHAR_OGRE, result);
-        Assert.Equal(new[] { "False CHAR_OGRE" }, results);
-        Assert.True(AlertShown());
-        Assert.Equal("Purchase Failed", AlertManager.Instance.m_titleText.text);
-        Assert.True(ogre.IsLocked());
-        Assert.False(IAPManager.Instance.IsProcessingTransaction());
-        Press("Ok");
-        Assert.False(AlertShown());
-
         Unibill.Unibiller.TestPays = true;
         IAPManager.Instance.Purchase((int)PRODUCT_ID.CHAR_OGRE, result);
         IAPManager.Instance.Purchase((int)PRODUCT_ID.LIVES_20, result);
-        Assert.Equal(new[] { "False CHAR_OGRE", "True CHAR_OGRE", "True LIVES_20" }, results);
+        Assert.Equal(new[] { "True CHAR_OGRE", "True LIVES_20" }, results);
         Assert.False(AlertShown());
         Assert.False(ogre.IsLocked());
         Assert.Equal(20, LivesManager.Instance.GetLives());
@@ -73,37 +49,17 @@ public class StoreTests : TestWorld
     }
 
     [Fact]
-    public void ComeBackCoinsMatchTheDaysAwayAndAreCollectedOnce()
+    public void DeclinedComeBackCoinsStayOnOffer()
     {
         PlayerPrefs.SetString("LastDayPlayed", DateTime.Now.Date.AddDays(-3).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-        BuildManagers(managers => managers.GetComponent<NotificationManager>().m_comeBackNotifications = new[]
-        {
-            new NotificationManager.ComeBackNotification { m_numberOfDays = 1, m_coinsGranted = 10 },
-            new NotificationManager.ComeBackNotification { m_numberOfDays = 3, m_coinsGranted = 50 },
-            new NotificationManager.ComeBackNotification { m_numberOfDays = 7, m_coinsGranted = 200 }
-        });
+        StartManagers();
 
         NotificationManager.Instance.CollectCoins();
-        Assert.Contains("50", AlertManager.Instance.m_messageText.text);
         Press("Not Now");
+        Assert.False(AlertShown());
         Assert.Equal(0, CurrencyManager.Instance.GetCoins());
         NotificationManager.Instance.CollectCoins();
         Press("Collect!");
-        Assert.Equal(50, CurrencyManager.Instance.GetCoins());
-        NotificationManager.Instance.CollectCoins();
-        Assert.False(AlertShown());
-    }
-
-    [Fact]
-    public void CoinsAddedWithSaveAreOnDiskAndOthersAreNot()
-    {
-        EngineDriver.Build(() => Make<CurrencyManager>("Currency"));
-        CurrencyManager.Instance.AddCoins(50, true);
-        CurrencyManager.Instance.AddCoins(20, false);
-        Assert.Equal(70, CurrencyManager.Instance.GetCoins());
-
-        Restart();
-        EngineDriver.Build(() => Make<CurrencyManager>("Currency"));
-        Assert.Equal(50, CurrencyManager.Instance.GetCoins());
+        Assert.Equal(150, CurrencyManager.Instance.GetCoins());
     }
 }

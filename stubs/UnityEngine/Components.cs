@@ -212,7 +212,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public abstract Bounds bounds { get; }
     }
@@ -226,8 +225,7 @@ namespace UnityEngine
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 center = transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y, 0f);
-                return new Bounds(center, new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
             }
         }
     }

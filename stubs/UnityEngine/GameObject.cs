@@ -13,7 +13,6 @@ namespace UnityEngine
         private Transform m_transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {

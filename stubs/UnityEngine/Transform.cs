@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 m_localPosition;
@@ -152,12 +146,7 @@ namespace UnityEngine
 
         public void Translate(float x, float y, float z)
         {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += rotation * new Vector3(x, y, z);
         }
     }
 

@@ -109,7 +109,6 @@ namespace UnityEngine.UI
 
         public float minValue;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
         private float m_value;
 
@@ -118,7 +117,7 @@ namespace UnityEngine.UI
             get { return m_value; }
             set
             {
-                float clamped = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float clamped = Mathf.Clamp(value, minValue, maxValue);
                 if (clamped != m_value)
                 {
                     m_value = clamped;
