@@ -19,10 +19,7 @@ public class AchievementToast : BasePanel {
         AchievementManager.Instance.AchievementCompletedEvent += QueueAchievement;
     }
 
-    /// <summary>
-    /// This method name is not a Unity message, so the handler added in OnEnable stays subscribed.
-    /// </summary>
-    void OnDismiss()
+    void OnDisable()
     {
         AchievementManager.Instance.AchievementCompletedEvent -= QueueAchievement;
     }

@@ -452,7 +452,7 @@ public class CarouselList : MonoBehaviour {
 								// An item within 45% of the spacing from zero becomes focused. For
 								// example, with 90 degree spacing this is under 40.5 or over 319.5
 								// degrees.
-								if(m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f)
+								if((m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f) && m_currentItemIndex != i)
 								{
 									m_currentItemIndex = i;
 									
@@ -558,7 +558,7 @@ public class CarouselList : MonoBehaviour {
 			                             
 			                        rotationAmt += m_angleInc;
 
-									if(m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f)
+									if((m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f) && m_currentItemIndex != i)
 									{
 										m_currentItemIndex = i;
 										
@@ -610,10 +610,10 @@ public class CarouselList : MonoBehaviour {
 		
 		if(rotating)
         {
-            // Distances of 360 or more are cut back to under one turn.
+            // Distances of a full turn or more either way are cut back to under one turn.
             float dist = m_targetAngle-m_startAngle;
 
-            if(dist >= 360f)
+            if(Mathf.Abs(dist) >= 360f)
             {
                 dist = dist % 360f;
             }
@@ -668,7 +668,7 @@ public class CarouselList : MonoBehaviour {
                          
                 a += m_angleInc;
 
-				if(m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f)
+				if((m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f) && m_currentItemIndex != i)
 				{
 					m_currentItemIndex = i;
 					

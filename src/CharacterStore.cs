@@ -164,10 +164,9 @@ public class CharacterStore : BasePanel
                 m_achiProgressBar.gameObject.SetActive(false);
                 break;
 
-                // This case does not set the button text, so the text from the last focused
-                // character stays.
                 case UnlockMethod.AchievementOrPurchase:
                 m_actionButton.interactable = false;
+                m_buttonText.text = string.Empty;
                 m_infoPanel.m_infoText.text = string.Empty;
 
                 m_nameText.text = CharacterManager.Instance.m_characters[m_focusedChar].m_charName;

@@ -31,14 +31,15 @@ public class CollectibleManager : MonoBehaviour
 
     void Start()
     {
-        // One slot per collectible type; each scene Collectible adds one to the slot at its
+        // One slot per collectible type; each managed scene Collectible adds one to the slot at its
         // m_managedID, so that ID must be below m_collectibleTypes.Length.
         m_totalCollectibles = new int[m_collectibleTypes.Length];
 
         Collectible[] collected = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
         foreach (Collectible c in collected)
         {
-            m_totalCollectibles[c.m_managedID]++;
+            if (c.m_managed)
+                m_totalCollectibles[c.m_managedID]++;
         }
     }
 

@@ -205,7 +205,7 @@ public static class GameStatistics
     public static float GetLevelTime()
     {
         if (m_gameStarted)
-            return Time.time - m_levelStartTime + m_pauseTime;
+            return Time.time - m_levelStartTime - m_pauseTime;
         else if (m_levelComplete || !m_playerAlive) 
             return m_finalLevelTime;
 
@@ -381,7 +381,7 @@ public static class GameStatistics
     private static void ResumeGame()
     {
         m_gamePaused = false;
-        m_pauseTime = Time.time - m_pauseStartTime;
+        m_pauseTime += Time.time - m_pauseStartTime;
 
         if (OnResumeEvent != null)
             OnResumeEvent();

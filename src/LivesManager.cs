@@ -75,7 +75,7 @@ public class LivesManager : MonoBehaviour
 		
 		if(m_lives >= MAX_LIVES)
 			ClearLivesTimers();
-		else Save();
+		Save();
     }
 	
 	public bool IsFull()
@@ -145,7 +145,7 @@ public class LivesManager : MonoBehaviour
 		
         m_livesQueued = PlayerPrefs.GetInt("livesQueued", 0);
 
-        m_lives = PlayerPrefs.GetInt("Lives", 888);
+        m_lives = PlayerPrefs.GetInt("Lives", MAX_LIVES);
 		
 		if(LivesUpdated != null)
 			LivesUpdated(m_lives);

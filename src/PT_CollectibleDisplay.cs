@@ -28,12 +28,12 @@ public class PT_CollectibleDisplay : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Counts only the collectibles of this display's ID that exist in the scene when Start
-        // runs; for example, 12 matching objects show "0/12".
+        // Counts only the managed collectibles of this display's ID that exist in the scene when
+        // Start runs; for example, 12 matching objects show "0/12".
         Collectible[] collected = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
         foreach (Collectible c in collected)
         {
-            if (c.m_managedID == m_collectibleID)
+            if (c.m_managed && c.m_managedID == m_collectibleID)
             {
                 m_totalCollectibles++;
             }

@@ -126,12 +126,13 @@ public class PathController : MonoBehaviour {
                     m_prevPoint = m_nextPoint;
                     ++m_nextPoint;
                     
-                    // The callback is cleared before the next target, so each target reports
-                    // arrival at most once.
+                    // The callback is cleared before it runs, so each target reports arrival at
+                    // most once and a callback may set the next target.
                     if(ReachedTarget != null)
                     {
-                        ReachedTarget(m_prevPoint);
+                        System.Action<int> reached = ReachedTarget;
                         ReachedTarget = null;
+                        reached(m_prevPoint);
                     }
                 }
 
@@ -173,8 +174,9 @@ public class PathController : MonoBehaviour {
 
                     if (ReachedTarget != null)
                     {
-                        ReachedTarget(m_prevPoint);
+                        System.Action<int> reached = ReachedTarget;
                         ReachedTarget = null;
+                        reached(m_prevPoint);
                     }
                 }
 

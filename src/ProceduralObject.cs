@@ -240,6 +240,8 @@ public class ProceduralObject : MonoBehaviour {
 					low = 0;
 				if (high > m_spawnOffsetSteps)
 					high = m_spawnOffsetSteps;
+				if (low >= high)
+					low = high - 1;
 				
 				// The step size divides the range evenly, so step 0 is the minimum offset and step
 				// (steps-1) is the maximum.

@@ -117,7 +117,7 @@ public class ProceduralObjectManager : MonoBehaviour
             Debug.LogError(obj.gameObject.name +" is not centered around the parent object, Off by " + totalCenter.x + "," + totalCenter.y);
         }
 
-        Bounds bounds = new Bounds(totalCenter, Vector3.zero);
+        Bounds bounds = new Bounds(totalCenter + obj.gameObject.transform.position, Vector3.zero);
         //find the total bounds of all the objects in this transform
         foreach(Renderer renderer in renderers)
         {

@@ -44,7 +44,7 @@ public class ProceduralSpawner : MonoBehaviour
     {
         if (m_isIndependent)
         {
-            if (m_preWarm && !m_preWarmDone)
+            if (m_preWarm && !m_preWarmDone && !m_bPaused)
             {
                 // Prewarming runs everything in a single frame until two mover-reset lengths are
                 // covered, so the path is already full on the first visible frame. It loops

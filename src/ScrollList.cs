@@ -166,9 +166,7 @@ public class ScrollList : MonoBehaviour {
 					newTransform.anchorMin = new Vector2(0,0.5f);
 					newTransform.pivot = new Vector2(0,0.5f);
 					if(index == 0) {
-						// The first slot is placed at 0 without m_padding, unlike AddItem, which
-						// starts at m_padding.
-						newTransform.anchoredPosition = Vector2.zero;
+						newTransform.anchoredPosition = new Vector2(m_padding, 0);
 					} else {
 						newTransform.anchoredPosition = m_listItems[index-1].anchoredPosition + new Vector2(m_listItems[index-1].sizeDelta.x + m_additionalItemSpacing, 0);
 					}
@@ -186,7 +184,7 @@ public class ScrollList : MonoBehaviour {
 					newTransform.anchorMin = new Vector2(0.5f,1);
 					newTransform.pivot = new Vector2(0.5f,1);
 					if(index == 0) {
-						newTransform.anchoredPosition = Vector2.zero;
+						newTransform.anchoredPosition = new Vector2(0, -m_padding);
 					} else {
 						newTransform.anchoredPosition = m_listItems[index-1].anchoredPosition - new Vector2(0 , m_listItems[index-1].sizeDelta.y + m_additionalItemSpacing);
 					}

@@ -113,9 +113,9 @@ public class SoundManager : MonoBehaviour
 
 					if(m_claps[queueHandle].m_clip != null)
 					{
-						// Queued lines play at their clip volume without the SFX modifier, unlike
+						// Queued lines play at their clip volume times the SFX modifier, like
 						// directly played speech.
-						m_instances[queueHandle] = PlayAudioClip(m_claps[queueHandle].m_clip, Vector3.zero, m_claps[queueHandle].m_volume, false, true);
+						m_instances[queueHandle] = PlayAudioClip(m_claps[queueHandle].m_clip, Vector3.zero, m_claps[queueHandle].m_volume * m_sfxModifier, false, true);
 
 						if(m_claps[queueHandle].pitchVariation)
 						{
@@ -175,6 +175,10 @@ public class SoundManager : MonoBehaviour
 			}
 			else
 			{
+				// A looping source still in the slot is stopped before the slot is reused.
+				if(m_instances[handle] != null && m_instances[handle].loop)
+					StopSoundEffect(soundID, 0);
+
 				if(m_bSFXEnabled)
 				{
 					m_instances[handle] = PlayAudioClip(m_claps[handle].m_clip, Vector3.zero, m_claps[handle].m_volume * m_sfxModifier, loop, pauseable);

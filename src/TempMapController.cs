@@ -255,12 +255,13 @@ public class TempMapController : MonoBehaviour {
         if (Social.localUser.authenticated)
         {
             // Leaderboard IDs are zero-based, so level 1 uses LeaderboardIDs[0]; the rank text is
-            // set later, when the callback arrives.
+            // set later, when the callback arrives, from the local player's entry.
             Social.LoadScores(NativeScoreManager.LeaderboardIDs[level - 1], scores =>
                 {
-                    if (scores.Length > 0)
+                    UnityEngine.SocialPlatforms.IScore playerScore = System.Array.Find(scores, score => score.userID == Social.localUser.id);
+                    if (playerScore != null)
                     {
-                        m_rankText.text = scores[0].rank.ToString();
+                        m_rankText.text = playerScore.rank.ToString();
                         
                     }
                     else

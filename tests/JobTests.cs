@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MelriLio_Enums;
 
 /// <summary>
 /// One test per job of JOBS.md, run as the player runs it: the host's scenes on the engine
@@ -183,12 +185,12 @@ public class JobTests : TestWorld
         Assert.Equal(new[] { "text Title: LEVEL 11", "text GoldTime: 00:37:00", "text SilverTime: 00:46:50", "text BronzeTime: 00:59:00", "button Play" }, From(screen, "text Title", 5));
         Assert.Equal(Find("Spawn").transform.position, Find("Player").transform.position);
         Assert.Equal(new[] { "MUSICSTAGE2" }, Sounds().Where(source => source.loop).Select(source => source.clip.name));
-        Assert.Contains("text Lives: 888", screen);
+        Assert.Contains("text Lives: 25", screen);
 
         screen = Do("click Play", "wait 2", "show");
         Assert.DoesNotContain("text Title: LEVEL 11", screen);
-        Assert.Contains("text Lives: 887", screen);
-        Assert.Equal(887, PlayerPrefs.GetInt("Lives"));
+        Assert.Contains("text Lives: 24", screen);
+        Assert.Equal(24, PlayerPrefs.GetInt("Lives"));
         Assert.Contains("text Timer: 00:02:40", screen);
         Assert.Contains("text Timer: 00:03:60", Do("wait 1", "show"));
     }
@@ -232,6 +234,8 @@ public class JobTests : TestWorld
         List<int> all = new List<int>();
         CollectibleManager.CollectedAll += all.Add;
         Start();
+        // A pickup that is not managed counts towards no type.
+        EngineDriver.MakeAsset(() => new GameObject("Gem", typeof(SpriteRenderer), typeof(Collectible))).transform.parent = ((GameObject)Resources.Load("Levels/Level 1")).transform;
         PlayLevel();
         string[] screen = Do("move Player 4.5 0", "frames 1", "show");
         Assert.Contains("text Stars: 1/3", screen);
@@ -387,6 +391,11 @@ public class JobTests : TestWorld
         Assert.DoesNotContain("text AlertTitle: Purchase Failed", screen);
         Assert.Equal(new[] { "text CharacterName: Dragon Man", "button Action", "text ActionLabel: $0.99" }, From(screen, "text CharacterName", 3));
         Assert.DoesNotContain("image Spinner: spinner", screen);
+
+        // Swiped, a second swipe while the ring crosses its zero angle turns it one more step.
+        Find("Carousel").GetComponent<CarouselList>().m_controlMethod = CarouselList.CarouselControl.Swipe;
+        Assert.Contains("text CharacterName: Hero", Do("drag 960 540 900 540", "wait 3", "show"));
+        Assert.Contains("text CharacterName: Ogre", Do("drag 960 540 900 540", "drag 960 540 900 540", "wait 4", "show"));
     }
 
     [Fact]
@@ -405,12 +414,12 @@ public class JobTests : TestWorld
         Assert.Contains("text AlertTitle: Purchase Failed", screen);
         screen = Do("click Ok", "show");
         Assert.Contains("button Lives 50", screen);
-        Assert.Contains("text Lives: 888", screen);
+        Assert.Contains("text Lives: 25", screen);
 
         screen = Do("click Video", "show");
         Assert.Contains("button Video", screen);
         Assert.False(UIManager.Instance.InputLocked());
-        Assert.Contains("text Lives: 888", screen);
+        Assert.Contains("text Lives: 25", screen);
     }
 
     [Fact]
@@ -431,7 +440,7 @@ public class JobTests : TestWorld
         Assert.Contains("text AlertTitle: Purchase Failed", screen);
         screen = Do("click Ok", "show");
         Assert.Contains("button Product(Clone)#2", screen);
-        Assert.Contains("text Lives: 888", screen);
+        Assert.Contains("text Lives: 25", screen);
     }
 
     [Fact]
@@ -486,6 +495,15 @@ public class JobTests : TestWorld
         Assert.Equal(0.3f, Sound("MUSICSTAGE4").volume);
         Do("move Player 4 0", "frames 1");
         Assert.Equal(0.2f, Sound("COLLECT").volume);
+
+        SoundManager.Get().PlaySoundEffect(SFX.LAVA, true, true);
+        SoundManager.Get().PlaySoundEffect(SFX.LAVA, true, true);
+        SoundManager.Get().StopSoundEffect(SFX.LAVA, 0);
+        SoundManager.Get().PlaySpeech(SFX.YEAH, 1, false);
+        SoundManager.Get().PlaySpeech(SFX.FISH, 1, true);
+        Do("wait 1.5");
+        Assert.Null(Sound("LAVA"));
+        Assert.Equal(0.2f, Sound("FISH").volume);
     }
 
     [Fact]
@@ -587,6 +605,18 @@ public class JobTests : TestWorld
         Assert.True(active.Count < spawns.Count);
         Assert.Contains(active, clone => !clone.Value);
         Assert.Equal("text Distance: " + (int)history.GetTotalDistance(), Show()[1]);
+
+        // A prewarming spawner paused before its first frame waits, and prewarms once unpaused.
+        Do("scene Procedural");
+        ProceduralSpawner spawner = Find("Spawner").GetComponent<ProceduralSpawner>();
+        spawner.m_preWarm = true;
+        spawner.Pause(false);
+        Assert.True(Task.Run(() => EngineDriver.RunFrames(2)).Wait(5000));
+        history = Find("Spawner").GetComponent<ProceduralObjectHistory>();
+        Assert.Equal(0f, history.GetTotalDistance());
+        spawner.Unpause(false);
+        Do("frames 1");
+        Assert.True(history.GetTotalDistance() >= 2 * Find("Spawner").GetComponent<ProceduralObjectManager>().m_moverResetDist);
     }
 
     [Fact]
@@ -662,9 +692,12 @@ public class JobTests : TestWorld
         Do("click Watch Replay");
         Assert.Equal(1, Everyplay.PlaybackCount);
 
+        EngineDriver.SignInSocial("rival");
+        Social.ReportScore(centiseconds * 20L, NativeScoreManager.LeaderboardIDs[0], reported => { });
+        EngineDriver.SignInSocial("tester");
         screen = Do("click Next", "wait 6", "click Level 1", "show");
         Assert.Equal(new[] { "text Level: 1", "text BestTime: 00:19:22" }, From(screen, "text Level:", 2));
-        Assert.Contains("text Rank: 1", screen);
+        Assert.Contains("text Rank: 2", screen);
         Assert.Contains("text Rank: N/A", Do("click Level 2", "show"));
 
         screen = Do("click Options", "wait 1", "click Replays", "click Close", "wait 1", "click Play", "wait 3", "click Play", "show");

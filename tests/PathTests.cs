@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -51,5 +52,30 @@ public class PathTests : TestWorld
         Near(new Vector3(10f, 5f, 0f), movers[0].transform.position);
         Near(new Vector3(10f, 0f, 0f), movers[1].transform.position);
         Near(new Vector3(10f, 0f, 0f), movers[2].transform.position);
+    }
+
+    [Fact]
+    public void ArrivalCallbacksChainTheNextTargetBothWays()
+    {
+        PathController mover = null;
+        EngineDriver.Build(() =>
+        {
+            mover = Make<PathController>("Mover");
+            mover.m_path = Path(new Vector3(0f, 0f, 0f), new Vector3(2f, 0f, 0f), new Vector3(4f, 0f, 0f));
+            mover.m_speed = 4f;
+        });
+        List<int> arrived = new List<int>();
+        mover.SetTargetPoint(2, last =>
+        {
+            arrived.Add(last);
+            mover.SetTargetPoint(1, middle =>
+            {
+                arrived.Add(middle);
+                mover.SetTargetPoint(0, arrived.Add);
+            });
+        });
+        EngineDriver.RunSeconds(3f);
+        Assert.Equal(new[] { 2, 1, 0 }, arrived);
+        Near(new Vector3(0f, 0f, 0f), mover.transform.position);
     }
 }

@@ -42,4 +42,28 @@ public class ProceduralTests : TestWorld
         history.ObjectSpawned(0);
         Assert.Equal(1, manager.GetNextObjectIndex());
     }
+
+    [Fact]
+    public void AStepLimitedOffsetStaysInItsRangeAfterAWiderType()
+    {
+        ProceduralObject wide = null, narrow = null;
+        EngineDriver.Build(() =>
+        {
+            wide = Make<ProceduralObject>("Wide");
+            wide.m_spawnOffsetSteps = 10;
+            wide.m_maxSpawnOffset = new Vector2(9f, 0f);
+            narrow = Make<ProceduralObject>("Narrow");
+            narrow.m_spawnOffsetSteps = 3;
+            narrow.m_maxSpawnOffset = new Vector2(2f, 0f);
+            narrow.MaxStepIncrease = 1;
+            narrow.MaxStepDecrease = 1;
+        });
+        do
+        {
+            wide.SetStartPosition(Vector3.zero);
+        }
+        while (wide.transform.position.x < 5f);
+        narrow.SetStartPosition(Vector3.zero);
+        Assert.Equal(2f, narrow.transform.position.x);
+    }
 }

@@ -32,7 +32,7 @@ public class StoreTests : TestWorld
     [Fact]
     public void APaidPurchaseUnlocksTheCharacterAndAddsLives()
     {
-        PlayerPrefs.SetInt("Lives", 5);
+        PlayerPrefs.SetInt("Lives", 10);
         StartManagers();
         List<string> results = new List<string>();
         Action<bool, PRODUCT_ID> result = (ok, id) => results.Add(ok + " " + id);
@@ -44,7 +44,8 @@ public class StoreTests : TestWorld
         Assert.Equal(new[] { "True CHAR_OGRE", "True LIVES_20" }, results);
         Assert.False(AlertShown());
         Assert.False(ogre.IsLocked());
-        Assert.Equal(20, LivesManager.Instance.GetLives());
+        Assert.Equal(25, LivesManager.Instance.GetLives());
+        Assert.Equal(25, PlayerPrefs.GetInt("Lives"));
         Assert.True(IAPManager.Instance.HasPlayerMadePurchase());
     }
 

@@ -11,12 +11,14 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
+        string id { get; }
     }
 
     public interface IScore
     {
         long value { get; }
         int rank { get; }
+        string userID { get; }
     }
 }
 
@@ -37,12 +39,14 @@ namespace UnityEngine
             internal string m_userName = "";
 
             public bool authenticated { get { return m_authenticated; } }
+            public string id { get { return m_userName; } }
         }
 
         private sealed class Score : IScore
         {
             public long value { get; set; }
             public int rank { get; set; }
+            public string userID { get; set; }
         }
 
         private static LocalUser s_user = new LocalUser();
@@ -102,7 +106,7 @@ namespace UnityEngine
                 return;
             }
             callback(scores.OrderByDescending(s => s.Value)
-                .Select((s, i) => (IScore)new Score { value = s.Value, rank = i + 1 })
+                .Select((s, i) => (IScore)new Score { value = s.Value, rank = i + 1, userID = s.Key })
                 .ToArray());
         }
 
