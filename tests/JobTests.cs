@@ -612,11 +612,11 @@ public class JobTests : TestWorld
         spawner.m_preWarm = true;
         spawner.Pause(false);
         Assert.True(Task.Run(() => EngineDriver.RunFrames(2)).Wait(5000));
-        history = Find("Spawner").GetComponent<ProceduralObjectHistory>();
+        history = spawner.GetComponent<ProceduralObjectHistory>();
         Assert.Equal(0f, history.GetTotalDistance());
         spawner.Unpause(false);
         Do("frames 1");
-        Assert.True(history.GetTotalDistance() >= 2 * Find("Spawner").GetComponent<ProceduralObjectManager>().m_moverResetDist);
+        Assert.True(history.GetTotalDistance() >= 2 * spawner.GetComponent<ProceduralObjectManager>().m_moverResetDist);
     }
 
     [Fact]
