@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using P31;
+using Prime31;
 
 [ExecuteInEditMode]
 public class MovementPath : MonoBehaviour {

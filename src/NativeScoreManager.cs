@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-using P31;
+using Prime31;
 
 /// <summary>
 /// Keeps one leaderboard submitter alive; any later copy destroys its own GameObject.

@@ -4,7 +4,7 @@ using System.Collections;
 
 using static MelriLio_Enums;
 
-using P31;
+using Prime31;
 
 /// <summary>
 /// Map screen controller: fills the HUD with trophy counts and target times, walks the character

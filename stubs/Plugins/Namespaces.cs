@@ -1,13 +1,6 @@
-// Stand-in for the namespaces P31 (Prime31 utilities) and Utils_JSONObject (a JSON helper) that the
-// scripts name in using lines and use nothing from. A namespace is seen from another assembly only
-// through a type in it, hence the one internal marker type in each.
-namespace P31
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
+// Stand-in for the namespace Utils_JSONObject (a JSON helper) that a script names in a using line
+// and uses nothing from. A namespace is seen from another assembly only through a type in it,
+// hence the one internal marker type.
 namespace Utils_JSONObject
 {
     internal static class NamespaceMarker
