@@ -11,7 +11,7 @@ public class AchievementsPanel : BasePanel {
 	void Start () {
         // Achievement enum values are assumed to run 0 to Length-1 in the same order as
         // m_achievements.
-        for (int i = 0; i < (int)(AchievementManager.Instance.m_achievements.Length); ++i)
+        for (int i = 0; i < AchievementManager.Instance.m_achievements.Length; ++i)
         {
             AchievementsList_Entry entry = Instantiate(m_entryPrefab) as AchievementsList_Entry;
 

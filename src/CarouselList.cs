@@ -133,7 +133,7 @@ public class CarouselList : MonoBehaviour {
 		{
 			m_loopAngle = 0;
 			// Even spacing over the full circle, for example 4 items give 90 degrees each.
-			m_angleInc = (360f/(float)m_listItems.Count);
+			m_angleInc = (360f/m_listItems.Count);
 		}
 
 		for(int i = 0; i < m_listItems.Count; ++i)

@@ -30,7 +30,7 @@ public class CharacterStore : BasePanel
             m_characterList.AddItem(charEntry.gameObject);
         }
 
-        m_characterList.FocusChanged += new System.Action(ListFocusChanged);
+        m_characterList.FocusChanged += ListFocusChanged;
 
         // The list stays locked until the panel is brought in by the manager.
         m_characterList.SetInteractable(false);

@@ -132,7 +132,7 @@ public class Collectible : MonoBehaviour
             if (childRenderers[i] != null)
             {
                 // A live transform converts to true, so these children are re-enabled.
-                childRenderers[i].enabled = (bool)transform;
+                childRenderers[i].enabled = transform;
             }
         }
 
@@ -140,7 +140,7 @@ public class Collectible : MonoBehaviour
         {
             if (childColliders[i] != null)
             {
-                childColliders[i].enabled = (bool)transform;
+                childColliders[i].enabled = transform;
             }
         }
     }

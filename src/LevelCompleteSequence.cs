@@ -64,7 +64,7 @@ public class LevelCompleteSequence : MonoBehaviour
         {
             // Scales against a 4:3 baseline (0.75). At 16:9 landscape the ratio is 0.5625, so the
             // scale is 1.75 × 0.75 = 1.3125.
-            float trophyScale = 1.75f * (((float)Screen.height / (float)Screen.width) / 0.75f);
+            float trophyScale = 1.75f * (((float)Screen.height / Screen.width) / 0.75f);
 
             m_trophyImage.transform.localScale = new Vector3(trophyScale, trophyScale, trophyScale);
             // trophyType 1 to 3 maps to sprite indices 0 to 2, so m_trophySprites must hold
@@ -131,7 +131,7 @@ public class LevelCompleteSequence : MonoBehaviour
 
             RectTransform rTransform = m_levelCompletePanel.GetComponent<RectTransform>();
 
-            rTransform.sizeDelta = new Vector2(rTransform.rect.height * ((float)Screen.width / (float)Screen.height), rTransform.rect.height);
+            rTransform.sizeDelta = new Vector2(rTransform.rect.height * ((float)Screen.width / Screen.height), rTransform.rect.height);
 		}
     }
 

@@ -34,7 +34,7 @@ public class MapScroller : MonoBehaviour
     private void Awake()
     {
         // Screen aspect relative to 4:3; 1 on a 4:3 screen, above 1 on wider screens.
-        float screenRatio = ((float)Screen.width / (float)Screen.height) / (4f / 3f);
+        float screenRatio = ((float)Screen.width / Screen.height) / (4f / 3f);
         Rect cameraRect = m_mapCamera.rect;
         // Shrinks the camera's left offset on wider screens and stretches its width to the right
         // edge.
@@ -42,8 +42,8 @@ public class MapScroller : MonoBehaviour
         cameraRect.width = 1f - cameraRect.x;
         // Pulls both x limits inward by the camera's half-width in world units so the view never
         // shows past the map edges.
-        m_lowerPosLimits.x = m_lowerPosLimits.x + (m_mapCamera.orthographicSize * ((float)Screen.width / (float)Screen.height) * (cameraRect.width / cameraRect.height));
-        m_upperPosLimits.x = m_upperPosLimits.x - (m_mapCamera.orthographicSize * ((float)Screen.width / (float)Screen.height) * (cameraRect.width / cameraRect.height));
+        m_lowerPosLimits.x = m_lowerPosLimits.x + (m_mapCamera.orthographicSize * ((float)Screen.width / Screen.height) * (cameraRect.width / cameraRect.height));
+        m_upperPosLimits.x = m_upperPosLimits.x - (m_mapCamera.orthographicSize * ((float)Screen.width / Screen.height) * (cameraRect.width / cameraRect.height));
         m_mapCamera.rect = cameraRect;
     }
 

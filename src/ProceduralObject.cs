@@ -187,10 +187,10 @@ public class ProceduralObject : MonoBehaviour {
             switch(r.m_ruleType)
             {
                 case SpawnAllowRules.RuleType.Distance_Rule:
-                    prob = r.GetSpawnProbability((float)distance);
+                    prob = r.GetSpawnProbability(distance);
                     break;
                 case SpawnAllowRules.RuleType.SpawnCount_Rule:
-                    prob = r.GetSpawnProbability((int)objCount);
+                    prob = r.GetSpawnProbability(objCount);
                     break;
             }
             // The first allow rule with a probability above zero wins, so rule order matters;

@@ -4,7 +4,7 @@ public class ResizePanelCamera : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
         // Ratio of the screen aspect to 4:3; 16:9 gives 1.333.
-        float scale = ((float)Screen.width		/ (float)Screen.height)	/ (4.0f/3.0f);
+        float scale = ((float)Screen.width		/ Screen.height)	/ (4.0f/3.0f);
         
 
         Rect preview = GetComponent<Camera>().rect;

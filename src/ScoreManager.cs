@@ -60,7 +60,7 @@ public class ScoreManager : MonoBehaviour
             // A player pushed to rank 21 is kept and the 20th entry dropped instead, so the player
             // stays visible at the end.
             if(m_scoreEntries[slot][MAX_SCORES].m_bIsPlayer) {
-                m_scoreEntries[slot].RemoveAt(((MAX_SCORES - 1)));
+                m_scoreEntries[slot].RemoveAt(MAX_SCORES - 1);
             } else {
                 m_scoreEntries[slot].RemoveAt(MAX_SCORES);
             }
@@ -100,7 +100,7 @@ public class ScoreManager : MonoBehaviour
     
             if(m_scoreEntries[i].Count > MAX_SCORES) {
                 if(m_scoreEntries[i][MAX_SCORES].m_bIsPlayer) {
-                    m_scoreEntries[i].RemoveAt(((MAX_SCORES - 1))); // If the player has fallen off the list, they should still be listed at the end, so get rid of the last rank (20th) instead of the player.
+                    m_scoreEntries[i].RemoveAt(MAX_SCORES - 1); // If the player has fallen off the list, they should still be listed at the end, so get rid of the last rank (20th) instead of the player.
                 } else {
                     m_scoreEntries[i].RemoveAt(MAX_SCORES);
                 }

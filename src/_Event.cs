@@ -33,7 +33,7 @@ public class _Event : MonoBehaviour{
         Debugger.Print("triggered");
         // The action runs immediately or after m_delay. Fields are read when it runs, so changes
         // made during the delay take effect.
-        System.Action run = new System.Action(() =>
+        System.Action run = () =>
             {
                 switch (m_triggerEvent)
                 {
@@ -96,8 +96,7 @@ public class _Event : MonoBehaviour{
                         }
                         break;
                 }
-            }
-        );
+            };
         if (m_delay > 0)
         {
             // The coroutine runs on this component, so disabling or destroying its GameObject
