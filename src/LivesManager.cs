@@ -284,8 +284,7 @@ public class LivesManager : MonoBehaviour
 	/// </summary>
 	public TimeSpan GetNextRegenTime()
 	{
-		TimeSpan timespan = m_nextRegenTime.Subtract(System.DateTime.Now);
-		return timespan;
+		return m_nextRegenTime.Subtract(System.DateTime.Now);
 	}
 	
 	/// <summary>

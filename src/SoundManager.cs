@@ -119,8 +119,7 @@ public class SoundManager : MonoBehaviour
 
 						if(m_claps[queueHandle].pitchVariation)
 						{
-							float puppitch = UnityEngine.Random.Range(0.9f, 1.1f);
-							m_instances[queueHandle].pitch = puppitch;
+							m_instances[queueHandle].pitch = UnityEngine.Random.Range(0.9f, 1.1f);
 						}
 
 						m_pVOHandle = queueHandle;
@@ -194,8 +193,7 @@ public class SoundManager : MonoBehaviour
 
 			if(m_claps[handle].pitchVariation) 
 			{
-				float puppitch = UnityEngine.Random.Range(0.9f, 1.1f);
-				m_instances[handle].pitch = puppitch;
+				m_instances[handle].pitch = UnityEngine.Random.Range(0.9f, 1.1f);
 			}
 			else
 			{
@@ -240,8 +238,7 @@ public class SoundManager : MonoBehaviour
 				if(m_claps[index].pitchVariation)
 				{
 					// Speech pitch varies 0.5 to 1.5, wider than the 0.9 to 1.1 used for effects.
-					float puppitch = UnityEngine.Random.Range(0.5f, 1.5f);
-					m_instances[index].pitch = puppitch;
+					m_instances[index].pitch = UnityEngine.Random.Range(0.5f, 1.5f);
 				}
 				
 				m_pVOHandle = index;
