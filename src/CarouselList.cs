@@ -620,7 +620,7 @@ public class CarouselList : MonoBehaviour {
 
             float duration = 0;
 
-            float a = m_targetAngle;
+            float angle = m_targetAngle;
 
             // m_speed is in degrees per second here, for example 90 degrees at speed 5 takes 18
             // seconds.
@@ -633,40 +633,40 @@ public class CarouselList : MonoBehaviour {
             {
                 tweenDur = duration;
                 rotating = false;
-                a = m_targetAngle;
+                angle = m_targetAngle;
             }
             else
             {
-                a = Tweener.Tween(m_easing,tweenDur,m_startAngle,dist,duration,0f,0f);
+                angle = Tweener.Tween(m_easing,tweenDur,m_startAngle,dist,duration,0f,0f);
             }
             
             for(int i = 0; i < m_listItems.Count; ++i)
             {
-                if(a > 360f)
+                if(angle > 360f)
                 {
-                    a = a % 360; 
+                    angle = angle % 360; 
                 }
-                else if(a < 0)
+                else if(angle < 0)
                 {
-                    a = 360 - (Mathf.Abs(a) % 360); 
+                    angle = 360 - (Mathf.Abs(angle) % 360); 
                 }
                 
-                if(m_loopAngle > 0 && m_listItems.Count > 2 && a > m_loopAngle && a < 360 - m_loopAngle)
+                if(m_loopAngle > 0 && m_listItems.Count > 2 && angle > m_loopAngle && angle < 360 - m_loopAngle)
                 {
 					if(m_clockWise == false && i == 0)
 					{
-                    	a = Mathf.Repeat(a + (m_listItems.Count * m_angleInc),360); 
+                    	angle = Mathf.Repeat(angle + (m_listItems.Count * m_angleInc),360); 
 					}
 					else
 					{
-                    	a = Mathf.Repeat(a - (m_listItems.Count * m_angleInc),360); 
+                    	angle = Mathf.Repeat(angle - (m_listItems.Count * m_angleInc),360); 
 					}
 						
                 }
                 
-                m_listItems[i].m_currentAngle = a;
+                m_listItems[i].m_currentAngle = angle;
                          
-                a += m_angleInc;
+                angle += m_angleInc;
 
 				if((m_listItems[i].m_currentAngle < m_angleInc*0.45f || m_listItems[i].m_currentAngle > 360 - m_angleInc*0.45f) && m_currentItemIndex != i)
 				{

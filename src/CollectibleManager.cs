@@ -35,8 +35,8 @@ public class CollectibleManager : MonoBehaviour
         // m_managedID, so that ID must be below m_collectibleTypes.Length.
         m_totalCollectibles = new int[m_collectibleTypes.Length];
 
-        Collectible[] collected = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
-        foreach (Collectible c in collected)
+        Collectible[] collectibles = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
+        foreach (Collectible c in collectibles)
         {
             if (c.m_managed)
                 m_totalCollectibles[c.m_managedID]++;
@@ -60,8 +60,8 @@ public class CollectibleManager : MonoBehaviour
                 CollectedAll(id);
             }
             if (m_collectibleTypes[id].m_eventsToTrigger != null && m_collectibleTypes[id].m_eventsToTrigger.Length > 0) {
-                foreach (var Event in m_collectibleTypes[id].m_eventsToTrigger) {
-                    Event.ActivateEvent ();
+                foreach (var ev in m_collectibleTypes[id].m_eventsToTrigger) {
+                    ev.ActivateEvent ();
                 }
             }
         }

@@ -46,16 +46,16 @@ public class LevelCompleteSequence : MonoBehaviour
         // Get user time
         float time = GameStatistics.GetLevelTime();
 
-        float timestamp = GameStatistics.GetGoldTime(LevelManagement.currentLevel);
-        int t1 = Mathf.FloorToInt(timestamp);
+        float targetTime = GameStatistics.GetGoldTime(LevelManagement.currentLevel);
+        int targetSeconds = Mathf.FloorToInt(targetTime);
         // Format is minutes:seconds:hundredths. Example: 62.5 gives "01:02:50".
-        m_goldTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", t1 / 60, t1 % 60, (int)((timestamp - t1) * 100));
-        timestamp = GameStatistics.GetSilverTime(LevelManagement.currentLevel);
-        t1 = Mathf.FloorToInt(timestamp);
-        m_silverTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", t1 / 60, t1 % 60, (int)((timestamp - t1) * 100));
-        timestamp = GameStatistics.GetBronzeTime(LevelManagement.currentLevel);
-        t1 = Mathf.FloorToInt(timestamp);
-        m_bronzeTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", t1 / 60, t1 % 60, (int)((timestamp - t1) * 100));
+        m_goldTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", targetSeconds / 60, targetSeconds % 60, (int)((targetTime - targetSeconds) * 100));
+        targetTime = GameStatistics.GetSilverTime(LevelManagement.currentLevel);
+        targetSeconds = Mathf.FloorToInt(targetTime);
+        m_silverTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", targetSeconds / 60, targetSeconds % 60, (int)((targetTime - targetSeconds) * 100));
+        targetTime = GameStatistics.GetBronzeTime(LevelManagement.currentLevel);
+        targetSeconds = Mathf.FloorToInt(targetTime);
+        m_bronzeTimeText.text = string.Format("{0:00}:{1:00}:{2:00}", targetSeconds / 60, targetSeconds % 60, (int)((targetTime - targetSeconds) * 100));
 
         // Trophy
         int trophyType = GameStatistics.GetTrophyForTime(LevelManagement.currentLevel, time);

@@ -195,13 +195,13 @@ public class LivesManager : MonoBehaviour
                         // Shortens the next wait by the overdue time, e.g. 1 minute late with a 3
                         // minute speed gives 2 minutes; if more than 3 minutes late the full 3 is
                         // added.
-                        float s = m_livesRegenSpeed;
-                        if (s > timespan.TotalMinutes)
+                        float nextWait = m_livesRegenSpeed;
+                        if (nextWait > timespan.TotalMinutes)
                         {
-                            s -= (float)timespan.TotalMinutes;
+                            nextWait -= (float)timespan.TotalMinutes;
                         }
 
-                        m_nextRegenTime = m_nextRegenTime.AddMinutes(s);
+                        m_nextRegenTime = m_nextRegenTime.AddMinutes(nextWait);
                         PlayerPrefs.SetString("nextRegenDate", m_nextRegenTime.ToString());
                     }
 

@@ -85,11 +85,11 @@ public class MapButton : MonoBehaviour
     {
         // Fill rate per second so the path grows at 250 units per second whatever its width, e.g.
         // a 500 wide piece fills in 2 s.
-        float distance = (250.0f / this.m_pathPiece.rectTransform.sizeDelta.x);
+        float fillRate = (250.0f / this.m_pathPiece.rectTransform.sizeDelta.x);
 
         while (m_pathPiece.fillAmount < 1)
         {
-            m_pathPiece.fillAmount += (distance) * Time.deltaTime;
+            m_pathPiece.fillAmount += fillRate * Time.deltaTime;
             if (m_pathPiece.fillAmount > 1.0f)
             {
                 m_pathPiece.fillAmount = 1.0f;

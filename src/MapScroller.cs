@@ -119,20 +119,20 @@ public class MapScroller : MonoBehaviour
 			{
 				// Joystick style: the offset from the press point sets direction and speed, and
 				// the camera keeps moving while held.
-				Vector3 vector = m_mapCamera.ScreenToViewportPoint(Input.mousePosition) - m_scrollOrigin;
-				if(Mathf.Abs(vector.magnitude) > m_minScrollDistance)
+				Vector3 scrollOffset = m_mapCamera.ScreenToViewportPoint(Input.mousePosition) - m_scrollOrigin;
+				if(Mathf.Abs(scrollOffset.magnitude) > m_minScrollDistance)
 				{
 					// Fraction between the min and max scroll distance, e.g. min 0.05, max 0.25,
 					// offset 0.15 gives 0.5 and so the mid speed.
-					float percentageOfTotalScrollSpeedVsMaxScroll = Mathf.Clamp((Mathf.Abs(vector.magnitude) - m_minScrollDistance) / m_scrollDifference, 0, 1.0f);
+					float percentageOfTotalScrollSpeedVsMaxScroll = Mathf.Clamp((Mathf.Abs(scrollOffset.magnitude) - m_minScrollDistance) / m_scrollDifference, 0, 1.0f);
 					
-					vector.Normalize();
-					vector *= (m_minSpeed + (m_speedDifference * percentageOfTotalScrollSpeedVsMaxScroll)); 
+					scrollOffset.Normalize();
+					scrollOffset *= (m_minSpeed + (m_speedDifference * percentageOfTotalScrollSpeedVsMaxScroll)); 
 					
 					
 					//Normal Scrolling
 					Vector3 mapPos = m_mapCamera.transform.position;
-					mapPos += (vector * Time.deltaTime);
+					mapPos += (scrollOffset * Time.deltaTime);
 					
                     if (mapPos.x < m_lowerPosLimits.x)
                     {

@@ -30,8 +30,8 @@ public class PT_CollectibleDisplay : MonoBehaviour
     {
         // Counts only the managed collectibles of this display's ID that exist in the scene when
         // Start runs; for example, 12 matching objects show "0/12".
-        Collectible[] collected = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
-        foreach (Collectible c in collected)
+        Collectible[] collectibles = UnityEngine.Object.FindObjectsOfType(typeof(Collectible)) as Collectible[];
+        foreach (Collectible c in collectibles)
         {
             if (c.m_managed && c.m_managedID == m_collectibleID)
             {

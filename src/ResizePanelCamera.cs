@@ -7,13 +7,13 @@ public class ResizePanelCamera : MonoBehaviour {
         float scale = ((float)Screen.width		/ Screen.height)	/ (4.0f/3.0f);
         
 
-        Rect preview = GetComponent<Camera>().rect;
+        Rect cameraRect = GetComponent<Camera>().rect;
 
 		// The left edge shrinks on wider screens and the width always fills to the right edge.
-		preview.x = preview.x * (1/scale);
-        preview.width = 1 - preview.x;
+		cameraRect.x = cameraRect.x * (1/scale);
+        cameraRect.width = 1 - cameraRect.x;
 
-        GetComponent<Camera>().rect = preview;
+        GetComponent<Camera>().rect = cameraRect;
 	}
 	
 	// Update is called once per frame

@@ -11,9 +11,9 @@ public class SceneTimeDisplay : MonoBehaviour
 	}
 
 	void Update (){
-		// This value is whole seconds despite the name; for example, 125 s shows as "02.05".
-		int minutes = Mathf.FloorToInt(Time.timeSinceLevelLoad);
-		m_displayText.text = string.Format("{0:00}.{1:00}", minutes/60, minutes%60);
+		// Whole seconds as minutes.seconds; for example, 125 s shows as "02.05".
+		int seconds = Mathf.FloorToInt(Time.timeSinceLevelLoad);
+		m_displayText.text = string.Format("{0:00}.{1:00}", seconds/60, seconds%60);
 	}
 
 }

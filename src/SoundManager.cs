@@ -313,10 +313,10 @@ public class SoundManager : MonoBehaviour
 
 	AudioSource PlayAudioClip(AudioClip clip, Vector3 position, float volume, bool loop, bool pauseable)
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.transform.position = position;
+		GameObject sourceObject = new GameObject();
+		sourceObject.transform.position = position;
 		
-		AudioSource audioSource = gameObject.AddComponent<AudioSource>();
+		AudioSource audioSource = sourceObject.AddComponent<AudioSource>();
 		audioSource.clip = clip;
 		audioSource.volume = volume;
 		audioSource.loop = loop;
@@ -331,7 +331,7 @@ public class SoundManager : MonoBehaviour
 		{
 			// One-shot sources clean themselves up after the clip length; looping ones stay until
 			// stopped.
-			GameObject.Destroy(gameObject, clip.length);
+			GameObject.Destroy(sourceObject, clip.length);
 		}
 
 		return audioSource;
@@ -394,11 +394,11 @@ public class SoundManager : MonoBehaviour
 		SaveChanges();
 	}
 
-	public void ToggleMusic(bool nOn)
+	public void ToggleMusic(bool isOn)
 	{
-		m_bMusicEnabled = nOn;
+		m_bMusicEnabled = isOn;
 
-		if(nOn)
+		if(isOn)
 		{
 			// Turning music on resets the volume to full and loses any earlier setting.
 			SetMusicVolume(1.0f);
@@ -409,11 +409,11 @@ public class SoundManager : MonoBehaviour
 		}
 	}
 
-	public void ToggleSFX(bool nOn)
+	public void ToggleSFX(bool isOn)
 	{
-		m_bSFXEnabled = nOn;
+		m_bSFXEnabled = isOn;
 		
-		if(nOn)
+		if(isOn)
 		{
 			SetSFXVolume(1.0f);
 		}
